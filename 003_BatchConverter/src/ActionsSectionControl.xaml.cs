@@ -9,7 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using BatchConverter.Properties;
-using Forge.Script;
+using ZaltaRen;
 
 namespace BatchConverter
 {

@@ -137,7 +137,7 @@ namespace BatchConverter
                     filelist = filelist + System.IO.Path.GetFileName(f.Filename) + "\n";
                 }
 
-                ZaltaRen.BatchConverter.WarningBox warningBox = new ZaltaRen.BatchConverter.WarningBox();
+                MessageBoxPopup warningBox = new MessageBoxPopup(WindowName, "");
                 warningBox.MessageText = String.Format(BatchConverter.Properties.Resources.WarningMultichannelFiles, filelist);
 
 
@@ -254,7 +254,7 @@ namespace BatchConverter
         protected ZaltaRen.SfStatus RunJob(ObservableCollection<FileToExport> filenames, bool DoCloseFiles)
         {
             BatchJob job = (BatchJob)JobManager.CurrentJobModel.SfJob;
-            if (job == null) return SfStatus.fail;
+            if (job == null) return SfStatus.Fail;
 
             // run job on selected files
             FileRegionCollection list = new FileRegionCollection();

@@ -61,8 +61,8 @@ namespace BatchConverter
         {
             FinalizeJobInfo();
 
-            // Stays _NotValid when the file list is empty, so the dialog does not close.
-            Sf.SfStatus status = Sf.SfStatus._NotValid;
+            // Stays NotAvailable when the file list is empty, so the dialog does not close.
+            Sf.SfStatus status = Sf.SfStatus.NotAvailable;
 
             // process according to the files
             if (FileSection.Files.Count > 0)

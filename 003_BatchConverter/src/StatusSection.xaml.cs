@@ -1,4 +1,4 @@
-using ZaltaRen.BatchConverter.Engine;
+using static ZaltaRen.BatchConverter.Engine;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
 

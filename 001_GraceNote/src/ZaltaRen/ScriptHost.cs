@@ -901,7 +901,7 @@ namespace ZaltaRen
         public SfWaveFormat CreateSfWaveFormat(
             uint cSampleRate, ushort uTag, uint cBits, uint cChannels)
         {
-            SampleType type = SfWaveFormat.SampleTypeFromWfxTagAndBits((SfWfxTag)uTag, cBits);
+            SfSampleType type = SfWaveFormat.SampleTypeFromWfxTagAndBits((SfWfxTag)uTag, cBits);
             return new SfWaveFormat(type, cSampleRate, cChannels);
         }
 

@@ -1,0 +1,7 @@
+namespace BatchConverter
+{
+    public partial class ActionDesignerWindow : BaseWindow
+    {
+        public ActionDesignerWindow(ZaltaRen.IScriptableApp app) : base(app) { }
+    }
+}
