@@ -1446,6 +1446,7 @@ namespace BatchConverter
             fileTree = new DirectoryTreeModel(rootDir);
             fileTree.RootDirectory = new UserDirectory(rootDir, null);
             fileTree.SetFilters(DirectoryTreeModel.GetFileTypeFilter("bj"), null);
+            fileTree.Update();
 
             // iterate through all files in the root directory and build context menu from any if they exist
             foreach (UserFile jobFile in fileTree.RootDirectory.Files)
@@ -1514,6 +1515,7 @@ namespace BatchConverter
             fileTree = new DirectoryTreeModel(rootDir);
             fileTree.RootDirectory = new UserDirectory(rootDir, null);
             fileTree.SetFilters(DirectoryTreeModel.GetFileTypeFilter("bj"), null);
+            fileTree.Update();
 
             // iterate through all job files in the root directory and increment count from any if they exist
             foreach (UserFile jobFile in fileTree.RootDirectory.Files)

@@ -40,7 +40,7 @@ namespace ZaltaRenHost
 
         internal static string MakeGuid(int kind, int id)
         {
-            return string.Format("{{5A17A000-{0:X4}-4000-8000-{1:X12}}}", kind, id);
+            return "{" + string.Format("5A17A000-{0:X4}-4000-8000-{1:X12}", kind, id) + "}";
         }
 
         internal static PresetList MakePresets(object owner, string[] names)
