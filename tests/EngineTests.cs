@@ -89,7 +89,7 @@ namespace Forge.Tests
             Assert.Equal(100, lastPercent);
             Assert.All(status, e => Assert.Equal("OK", e.Status));
             Assert.Equal(2 * 6 + 1, status.Count);
-            Assert.Equal(Path.Combine(m_dir, "out", "b_web.mp3"), status.Single(e => e.Filename == "b.wav" && e.Step.StartsWith("MP3")).Output);
+            Assert.Equal(Path.Combine(m_dir, "out", "b_web.mp3"), status.Single(e => e.Filename == "b.wav" && e.Step.StartsWith("Saving... MP3")).Output);
         }
 
         [Fact]
@@ -105,8 +105,8 @@ namespace Forge.Tests
 
             Engine.StatusEventArgs failed = status.Single(e => e.Status != "OK");
             Assert.Equal("gone.wav", failed.Filename);
-            Assert.Equal("Open", failed.Step);
-            Assert.StartsWith("Failed: ", failed.Status);
+            Assert.Equal("gone.wav", failed.Step);
+            Assert.StartsWith("Unable to open file. Error: ", failed.Status);
             Assert.True(File.Exists(Path.Combine(m_dir, "out", "b_web.mp3")));
         }
 
@@ -155,7 +155,7 @@ namespace Forge.Tests
             Assert.True(File.Exists(Path.Combine(m_dir, "in", "sub", "b_copy.mp3")));
             Assert.False(File.Exists(Path.Combine(m_dir, "out", "notes_web.mp3")));
             Assert.Empty(m_app.Files);
-            Assert.Contains(m_app.Output, line => line.Contains("b.mp3 | Metadata | OK"));
+            Assert.Contains(m_app.Output, line => line.Contains("b.mp3 | Updating metadata... b.mp3 | OK"));
         }
     }
 }

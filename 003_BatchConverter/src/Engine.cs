@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using BatchConverter;
+using BatchConverter.Properties;
 
 namespace ZaltaRen.BatchConverter
 {
@@ -74,7 +75,8 @@ namespace ZaltaRen.BatchConverter
             {
                 FileRegion region = regions[i];
                 string name = Path.GetFileName(region.Filename);
-                string step = "Open";
+                string step = name;
+                string failFormat = Resources.bc_Engine_OpenFailedFmt;
                 string output = "";
                 int done = 0;
                 if (TotalEvent != null)
@@ -86,9 +88,10 @@ namespace ZaltaRen.BatchConverter
                         file = app.OpenFile(region.Filename, false, true);
                     Report(name, "", step, i, regions.Count, ++done, steps);
 
+                    failFormat = Resources.bc_Engine_ProcessFailedFmt;
                     foreach (Preset p in job.ProcessList)
                     {
-                        step = p.OwnerNameText + ": " + p.PresetName;
+                        step = String.Format(Resources.bc_Engine_ProcessFmt, p.OwnerNameText + " - " + p.PresetName);
                         file.DoEffect(p.PresetOwner, p.PresetBlob, region, EffectOptions.EffectOnly);
                         file.WaitForDoneOrCancel();
                         Report(name, "", step, i, regions.Count, ++done, steps);
@@ -96,27 +99,30 @@ namespace ZaltaRen.BatchConverter
 
                     if (job.Watermark.DoWatermark)
                     {
-                        step = "Watermark: " + job.Watermark.PathToFile;
+                        step = String.Format(Resources.bc_Engine_ProcessFmt, Resources.Watermark + " - " + job.Watermark.PathToFile);
                         AddWatermark(app, file, job.Watermark);
                         Report(name, "", step, i, regions.Count, done, steps);
                     }
 
                     if (job.MetadataSet.Count > 0)
                     {
-                        step = "Metadata";
+                        step = String.Format(Resources.bc_Engine_UpdateMetadata, name);
+                        failFormat = Resources.bc_Engine_UpdateMetaFailFmt;
                         file.Summary = job.MetadataSet.GetSummaryInfo(file.Summary);
                         Report(name, "", step, i, regions.Count, done, steps);
                     }
 
                     foreach (Preset p in job.RenderList)
                     {
-                        step = p.OwnerNameText + ": " + p.PresetName;
+                        step = String.Format(Resources.bc_Engine_SaveFmt, p.OwnerNameText + " - " + p.PresetName);
+                        failFormat = Resources.bc_Engine_FormatErrFmt;
                         bool sameAsSource = (p.OwnerNameText == Rules.SameAsSource);
                         ISfRenderer renderer = sameAsSource ? file.SaveFormat : app.FindRenderer(p.PresetOwner, "");
                         if (renderer == null)
-                            throw new ApplicationException("Renderer not found: " + p.OwnerNameText);
+                            throw new ApplicationException(p.OwnerNameText);
                         string ext = sameAsSource ? Path.GetExtension(region.Filename) : "." + renderer.Extension;
                         output = OutputPath(job.Export, p, region.Filename, roots[i], ext);
+                        failFormat = Resources.bc_Engine_SaveFailFmt + " {0}";
                         Directory.CreateDirectory(Path.GetDirectoryName(output));
                         file.RenderAs(output, renderer.Guid ?? renderer.Name, sameAsSource ? null : p.PresetBlob, region,
                             RenderOptions.RenderOnly | RenderOptions.OverwriteExisting);
@@ -127,7 +133,8 @@ namespace ZaltaRen.BatchConverter
 
                     if (!region.DoNotClose)
                     {
-                        step = "Close";
+                        step = Resources.bc_Engine_Closed;
+                        failFormat = Resources.bc_Engine_ProcessFailedFmt;
                         file.Close(CloseOptions.DiscardChanges);
                         Report(name, "", step, i, regions.Count, ++done, steps);
                     }
@@ -135,7 +142,7 @@ namespace ZaltaRen.BatchConverter
                 catch (Exception e)
                 {
                     result = SfStatus.Fail;
-                    RaiseStatus(name, output, step, "Failed: " + e.Message);
+                    RaiseStatus(name, output, step, String.Format(failFormat, e.Message));
                 }
             }
             return result;
@@ -203,7 +210,7 @@ namespace ZaltaRen.BatchConverter
 
         private void Report(string filename, string output, string step, int index, int total, int done, int steps)
         {
-            RaiseStatus(filename, output, step, "OK");
+            RaiseStatus(filename, output, step, Resources.OK);
             if (ProgressEvent != null)
                 ProgressEvent(this, new ProgressEventArgs { dPercentDone = Math.Round(100.0 * (index + (double)done / steps) / total), strTask = step });
         }

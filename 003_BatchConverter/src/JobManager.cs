@@ -412,6 +412,7 @@ namespace BatchConverter
             CurrentJobModel.DoWatermark = newJob.Watermark.DoWatermark;
             CurrentJobModel.WatermarkFilePath = newJob.Watermark.PathToFile;
             CurrentJobModel.DoLoopWatermark = newJob.Watermark.DoLoopWatermark;
+            CurrentJobModel.WatermarkGain = newJob.Watermark.GainLevel;
         }
 
         private static void UpdateExportPostProcessingFromNewJob(BatchJob newJob)
@@ -565,7 +566,7 @@ namespace BatchConverter
                 {
                     // "Same As Source" entries are matched by preset name, because they have no
                     // SfRenderer behind them.
-                    if (p.PresetName.Equals(Properties.Resources.SameAsSource))
+                    if (p.PresetName.Equals(Rules.SameAsSource))
                     {
                         RendererModel rendererModel = new RendererModel();
 

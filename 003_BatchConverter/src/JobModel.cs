@@ -59,8 +59,7 @@ namespace BatchConverter
             }
         }
         /// <summary>
-        /// Unlike the other watermark settings, the gain is not copied into the job, and it raises
-        /// even when unchanged.
+        /// Copied into the job's watermark settings like the others; it raises even when unchanged.
         /// </summary>
         public double WatermarkGain
         {
@@ -68,6 +67,7 @@ namespace BatchConverter
             set
             {
                 m_watermarkGain = value;
+                m_job.Watermark.GainLevel = value;
                 RaisePropertyChanged("WatermarkGain");
             }
         }
