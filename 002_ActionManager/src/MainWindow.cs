@@ -409,7 +409,7 @@ namespace ActionManager
         /// </summary>
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
-            if (CountCMJobs() >= 16)
+            if (CountCMJobs() > 16)
             {
                 System.Windows.MessageBox.Show(Properties.Resources.Exceeded, "ZALTAREN");
                 return;
@@ -493,7 +493,7 @@ namespace ActionManager
             if (cb.IsChecked == true)
             {
                 int Count = CountCMJobs();
-                if (Count >= 16)
+                if (Count > 16)
                 {
                     // Through the binding, this also resets IsInCM.
                     cb.IsChecked = false;

@@ -1472,6 +1472,8 @@ namespace BatchConverter
             // Also iterate through sub-folder files, as they aren't done recursively in the above root-directory method
             foreach (UserDirectory aSubFolder in fileTree.RootDirectory.Subfolders)
             {
+                fileTree.RootDirectory = aSubFolder;
+                fileTree.Update();
                 foreach (UserFile jobFile in aSubFolder.Files)
                 {
                     tmpJob = BatchJobLoader.LoadFromFile(jobFile.FilePath);
@@ -1531,6 +1533,8 @@ namespace BatchConverter
             // Also iterate through sub-folder files, as they aren't done recursively in the above root-directory method
             foreach (UserDirectory aSubFolder in fileTree.RootDirectory.Subfolders)
             {
+                fileTree.RootDirectory = aSubFolder;
+                fileTree.Update();
                 foreach (UserFile jobFile in aSubFolder.Files)
                 {
                     tmpJob = BatchJobLoader.LoadFromFile(jobFile.FilePath);
