@@ -65,7 +65,7 @@ namespace Forge.Tests
         {
             FileHost a = (FileHost)m_app.OpenFile(Audio("in/a.wav"), false, true);
             FileHost b = (FileHost)m_app.OpenFile(Audio("in/b.wav"), false, true);
-            FileRegionCollection files = new FileRegionCollection { new FileRegion(a.Filename, SfAudioSelection.All, true), new FileRegion(b.Filename, SfAudioSelection.All, false) };
+            FileRegionCollection files = new FileRegionCollection { new FileRegion(b.Filename, SfAudioSelection.All, false), new FileRegion(a.Filename, SfAudioSelection.All, true) };
             Engine engine = new Engine();
             List<Engine.StatusEventArgs> status = new List<Engine.StatusEventArgs>();
             List<int> totals = new List<int>();

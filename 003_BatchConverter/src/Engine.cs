@@ -70,10 +70,10 @@ namespace ZaltaRen.BatchConverter
             }
 
             SfStatus result = SfStatus.Success;
-            int steps = job.ProcessList.Count + job.RenderList.Count + 2;
             for (int i = 0; i < regions.Count; i++)
             {
                 FileRegion region = regions[i];
+                int steps = job.ProcessList.Count + job.RenderList.Count + (region.DoNotClose ? 1 : 2);
                 string name = Path.GetFileName(region.Filename);
                 string step = name;
                 string failFormat = Resources.bc_Engine_OpenFailedFmt;
