@@ -178,6 +178,7 @@ namespace ZaltaRen
     [ComVisible(true), ClassInterface(ClassInterfaceType.None)]
     public class SfGenericPreset : ISfGenericPreset
     {
+        private static ScriptHost s_fieldsHost;
         private byte[] m_abData = new byte[0];
 
         public SfGenericPreset()
@@ -220,7 +221,12 @@ namespace ZaltaRen
                 {
                     return null;
                 }
-                return new ScriptHost().PresetFields(
+                // One host serves every preset: each ScriptHost adds an AssemblyResolve handler.
+                if (null == s_fieldsHost)
+                {
+                    s_fieldsHost = new ScriptHost();
+                }
+                return s_fieldsHost.PresetFields(
                     (PresetFieldsID)owner.AttributeU(ForgeObjectAttributeType.PresetFieldsId), this);
             }
         }
