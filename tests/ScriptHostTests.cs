@@ -49,11 +49,11 @@ public class EntryPoint
         [Fact]
         public void ScriptFileRunsWithQueryArgsAndConfig()
         {
-            // A local helper assembly that the script references through its .config (a constant,
-            // so it is needed at compile time only).
+            // A helper assembly beside the script, referenced through its .config and called at
+            // run time; the script's warning does not stop it with TreatWarningsAsErrors off.
             CompilerParameters cp = new CompilerParameters { OutputAssembly = Path.Combine(m_dir, "Helper.dll") };
             Assert.Empty(new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(cp,
-                "public static class Helper { public const string Prefix = \"local:\"; }").Errors);
+                "public static class Helper { public static string Twice(string s) { return s + s; } }").Errors);
 
             string script = Write("Main.cs", @"
 public class Runner
@@ -62,19 +62,18 @@ public class Runner
     {
         int unused;
         var args = ZaltaRen.Script.Args;
-        app.OutputText(Helper.Prefix + args.ValueOf(""x"") + "" "" + args.ValueOf(""y"") + "" "" + ZaltaRen.Script.RawArgs + "" "" + args.Count);
+        app.OutputText(Helper.Twice(""lo"") + args.ValueOf(""x"") + "" "" + args.ValueOf(""y"") + "" "" + ZaltaRen.Script.RawArgs + "" "" + args.Count);
     }
 }");
             Write("Main.cs.config", @"<Options>
   <MainClass>Runner</MainClass>
   <TreatWarningsAsErrors>false</TreatWarningsAsErrors>
-  <WarningLevel>0</WarningLevel>
   <AssemblyReference IsLocal=""true"">Helper.dll</AssemblyReference>
 </Options>");
 
             m_host.RunScriptFile(script + "?x=ab", " \"y = 2\" ", false);
 
-            Assert.Equal(new[] { "local:ab 2 x=ab&y = 2 2" }, m_app.Output);
+            Assert.Equal(new[] { "loloab 2 x=ab&y = 2 2" }, m_app.Output);
             Assert.Empty(m_app.Errors);
             // Script state does not outlive the run.
             Assert.Null(Script.Args);
@@ -101,6 +100,12 @@ public class Runner
             string noEntry = Write("NoEntry.cs", "public class EntryPoint { public void Main() { } }");
             Assert.Throws<ApplicationException>(() => m_host.RunScriptFile(noEntry, null, false));
             Assert.Contains("'FromZaltaRen', not found", m_app.Errors[2]);
+
+            // Without a config, TreatWarningsAsErrors stays on and a warning fails the script.
+            string warned = Write("Warn.cs", "public class EntryPoint { public void FromZaltaRen(ZaltaRen.IScriptableApp app) { int unused; app.OutputText(\"ran\"); } }");
+            Assert.Throws<ApplicationException>(() => m_host.RunScriptFile(warned, null, false));
+            Assert.Contains("CS0168", m_app.Errors[3]);
+            Assert.Empty(m_app.Output);
         }
 
         [Fact]

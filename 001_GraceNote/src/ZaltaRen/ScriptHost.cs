@@ -525,7 +525,8 @@ namespace ZaltaRen
                     return null;
                 }
                 // The display name is cut at the first comma. For "Foo, Version=..." this gives
-                // "Foo.dll", which is loaded from the host folder even while a script path is set.
+                // "Foo.dll", which is loaded from the host folder, else from the script's folder
+                // (AssemblyReference IsLocal="true").
                 string szName = args.Name.Split(new char[] { ',' })[0] + ".dll";
                 // Both names map to this assembly so scripts built against them bind to the
                 // current host types.
@@ -536,6 +537,11 @@ namespace ZaltaRen
                 if (szName.EndsWith("Forge90.Script.dll"))
                 {
                     return Assembly.GetExecutingAssembly();
+                }
+                string szLocal = Path.Combine(m_szScriptPath, szName);
+                if (!File.Exists(Path.Combine(m_szForgeLocalPath, szName)) && File.Exists(szLocal))
+                {
+                    return Assembly.LoadFrom(szLocal);
                 }
                 return Assembly.LoadFrom(Path.Combine(m_szForgeLocalPath, szName));
             }
@@ -728,9 +734,9 @@ namespace ZaltaRen
                 CompilerResults cr = m_Provider.CompileAssemblyFromSource(
                     m_Parameters, new string[] {szSourceText});
 
-                // Warnings are counted too. With TreatWarningsAsErrors off, a warning alone still
-                // aborts the compile.
-                if (0 != cr.Errors.Count)
+                // Only errors abort the compile; with TreatWarningsAsErrors on (the default) the
+                // compiler reports warnings as errors. The message lists warnings too.
+                if (cr.Errors.HasErrors)
                 {
                     StringBuilder msg = new StringBuilder();
                     msg.AppendFormat("{0} compiler errors:\n", cr.Errors.Count.ToString());
