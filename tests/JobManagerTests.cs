@@ -116,6 +116,24 @@ namespace Forge.Tests
             Assert.Equal(new[] { "Normalize", "" }, GridNames());
             Assert.Equal(new[] { "Normalize" }, ProcessOwners());
             Assert.Equal(0, model.SfJob.ProcessList[0].Ordinal);
+
+            // The same effect twice: each row acts on its own entry of the job.
+            JobManager.ChangeEffect(model.Effects[1], Available("Volume"));
+            JobManager.AddEmptyEffect();
+            JobManager.ChangeEffect(model.Effects[2], Available("Normalize"));
+            JobManager.AddEmptyEffect();
+            JobManager.SetPresetForEffect(model.Effects[2], new SfGenericPreset("Third", m_app.FindEffect("Normalize")));
+            JobManager.EffectMoveUp(model.Effects[2]);
+            Assert.Equal(new[] { "Normalize", "Normalize", "Volume", "" }, GridNames());
+            Assert.Equal(new[] { "Normalize", "Normalize", "Volume" }, ProcessOwners());
+            Assert.Equal("Third", model.SfJob.ProcessList[1].PresetName);
+            JobManager.DeleteEffect(model.Effects[1]);
+            Assert.Equal(new[] { "Normalize", "Volume" }, ProcessOwners());
+            Assert.Equal("Custom", model.SfJob.ProcessList[0].PresetName);
+
+            // Deleting the blank row leaves the grid with a blank row to add an effect.
+            JobManager.DeleteEffect(model.Effects[2]);
+            Assert.Equal(new[] { "Normalize", "Volume", "" }, GridNames());
         }
 
         private BatchJob SavedJob()
@@ -128,7 +146,7 @@ namespace Forge.Tests
             mp3.OutFileAppend = "_web";
             mp3.ID = 7;
             job.RenderList.Add(mp3);
-            job.RenderList.Add(new Preset { OwnerNameText = Rules.SameAsSource, PresetName = Rules.SameAsSource, ID = 8 });
+            job.RenderList.Add(new Preset { OwnerNameText = Rules.SameAsSource, PresetName = Rules.SameAsSource, ID = 8, OutFileAppend = "_copy" });
             job.MetadataSet.Title = new Metadata.MetaItem("Title", true);
             job.Watermark.GainLevel = -18;
             job.Export.GlobalExportFolderSameAsSource = false;
@@ -159,6 +177,38 @@ namespace Forge.Tests
             Assert.Equal("/global", model.Export.OutFolder);
             Assert.Equal("_all", model.Export.OutNameAppend);
             Assert.False(model.ExportProcessing.IsNormActive);
+        }
+
+        [Fact]
+        public void OutputRowsOfALoadedJobKeepTheirSettingsAndDelete()
+        {
+            SavedJob();
+            Init(false);
+            JobManager.NewJobSelected(m_job);
+            JobModel model = JobManager.CurrentJobModel;
+
+            // The Same as Source output's own suffix is shown on its row.
+            Assert.False(model.Renderers[1].Export.OutNameSameAsSource);
+            Assert.Equal("_copy", model.Renderers[1].Export.OutNameAppend);
+
+            // A template from Edit... that is not in the row's list keeps the row's folder and suffix.
+            JobManager.SetPresetForRenderer(model.Renderers[0], new SfGenericPreset { Name = "Custom", Owner = m_app.FindRenderer("MP3 Audio", "") });
+            Preset custom = model.SfJob.RenderList[0];
+            Assert.Equal(new object[] { "Custom", 7L, "/out", "_web" }, new object[] { custom.PresetName, custom.ID, custom.OutFolder, custom.OutFileAppend });
+
+            JobManager.DeleteRenderer(model.Renderers[1]);
+            Assert.Equal(new[] { "MP3 Audio" }, model.SfJob.RenderList.Cast<Preset>().Select(p => p.OwnerNameText));
+            Assert.Equal(new[] { "MP3 Audio", "" }, model.Renderers.Select(r => r.Name));
+            JobManager.DeleteRenderer(model.Renderers[1]);
+            Assert.Equal(new[] { "MP3 Audio", "" }, model.Renderers.Select(r => r.Name));
+            JobManager.DeleteRenderer(model.Renderers[0]);
+            Assert.Empty(model.SfJob.RenderList);
+
+            // Same as source naming clears the job's suffix, and turning it off puts it back.
+            model.Export.OutNameSameAsSource = true;
+            Assert.Equal("", model.SfJob.Export.GlobalFileAppend);
+            model.Export.OutNameSameAsSource = false;
+            Assert.Equal("_all", model.SfJob.Export.GlobalFileAppend);
         }
 
         [Fact]

@@ -129,11 +129,8 @@ namespace BatchConverter
                     {
                         OwnerJob.ExportInfoChange = true;
                         // Turning this on clears the job's append text, while OutNameAppend keeps
-                        // its value. Turning it off does not copy OutNameAppend back.
-                        if (m_outNameSameAsSource)
-                        {
-                            OwnerJob.Export.GlobalFileAppend = "";
-                        }
+                        // its value; turning it off puts OutNameAppend back.
+                        OwnerJob.Export.GlobalFileAppend = m_outNameSameAsSource ? "" : m_outNameAppend;
                     }
                     RaisePropertyChanged(nameof(OutNameSameAsSource));
                 }

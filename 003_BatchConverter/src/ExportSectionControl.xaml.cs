@@ -63,11 +63,12 @@ namespace BatchConverter
         private void cmbRenderers_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The combo box's DataContext is the row's current renderer, and SelectedItem is the
-            // newly picked one.
+            // newly picked one. The binding selects the row's own format when the row is shown,
+            // which must not reset its template, folder and naming.
             RendererModel oldRenderer = (sender as ComboBox).DataContext as RendererModel;
             RendererModel renderer = (sender as ComboBox).SelectedItem as RendererModel;
 
-            if (oldRenderer == null || renderer == null)
+            if (oldRenderer == null || renderer == null || renderer.Name == oldRenderer.Name)
             {
                 return;
             }

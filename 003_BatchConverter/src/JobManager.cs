@@ -255,9 +255,13 @@ namespace BatchConverter
             PresetModel newPreset = new PresetModel(chosenPreset);
             currentRenderer.Presets.Add(newPreset);
             currentRenderer.SelectedPreset = newPreset;
+            preset.ID = currentRenderer.ID;
             preset.OwnerNameText = currentRenderer.SfRenderer.Name;
             preset.PresetBlob = newPreset.SfPreset;
             preset.PresetName = newPreset.Name;
+            preset.OutFolder = currentRenderer.Export.OutFolderSameAsSource ? "" : currentRenderer.Export.OutFolder;
+            preset.OutPreserveSubfolders = currentRenderer.Export.PreserveSubFolders;
+            preset.OutFileAppend = currentRenderer.Export.OutNameSameAsSource ? "" : currentRenderer.Export.OutNameAppend;
             CurrentJobModel.SfJob.RenderList[position] = preset;
         }
 
@@ -284,15 +288,24 @@ namespace BatchConverter
         }
 
         /// <summary>
-        /// Finds the renderer's entry by both owner name and ID, so two rows of the same format can
-        /// have separate folders. A null folder or Rules.SameAsSource means the output is written
-        /// next to the source.
+        /// The renderer's job entry has its owner name and ID, so two rows of the same format can
+        /// have separate folders. A Same as Source row (named Resources.SameAsSource) owns the
+        /// entry that ChangeRenderer names Rules.SameAsSource.
+        /// </summary>
+        private static bool IsEntryOfRenderer(Preset p, RendererModel renderer)
+        {
+            string owner = renderer.Name == Properties.Resources.SameAsSource ? Rules.SameAsSource : renderer.Name;
+            return p.OwnerNameText == owner && p.ID == renderer.ID;
+        }
+
+        /// <summary>
+        /// A null folder or Rules.SameAsSource means the output is written next to the source.
         /// </summary>
         public static void SetExportLocationForRendererFromJob(RendererModel currentRenderer)
         {
             foreach (Preset p in CurrentJobModel.SfJob.RenderList)
             {
-                if (p.OwnerNameText == currentRenderer.Name && p.ID == currentRenderer.ID)
+                if (IsEntryOfRenderer(p, currentRenderer))
                 {
                     currentRenderer.Export.OutFolderSameAsSource = (p.OutFolder == null || p.OutFolder == Rules.SameAsSource);
                     if (!currentRenderer.Export.OutFolderSameAsSource)
@@ -313,7 +326,7 @@ namespace BatchConverter
         {
             foreach (Preset p in CurrentJobModel.SfJob.RenderList)
             {
-                if (p.OwnerNameText == currentRenderer.Name && p.ID == currentRenderer.ID)
+                if (IsEntryOfRenderer(p, currentRenderer))
                 {
                     // A null, empty or Rules.SameAsSource suffix all mean the source file name is
                     // kept unchanged.
@@ -492,8 +505,10 @@ namespace BatchConverter
             CurrentJobModel.Export.PreserveSubFolders = newJob.Export.PreserveSubFolders;
 
             CurrentJobModel.Export.OutFolder = CurrentJobModel.Export.OutFolderSameAsSource ? "" : newJob.Export.GlobalExportFolder;
-            CurrentJobModel.Export.OutNameSameAsSource = (newJob.Export.GlobalFileAppend == null || newJob.Export.GlobalFileAppend == "" || newJob.Export.GlobalFileAppend == Rules.SameAsSource);
-            CurrentJobModel.Export.OutNameAppend = CurrentJobModel.Export.OutNameSameAsSource ? "" : newJob.Export.GlobalFileAppend;
+            // Read first: turning OutNameSameAsSource off puts the model's old append into the job.
+            string append = newJob.Export.GlobalFileAppend;
+            CurrentJobModel.Export.OutNameSameAsSource = (append == null || append == "" || append == Rules.SameAsSource);
+            CurrentJobModel.Export.OutNameAppend = CurrentJobModel.Export.OutNameSameAsSource ? "" : append;
         }
 
         private static void UpdateEffectsInModelFromNewJob(BatchJob newJob)
@@ -667,21 +682,17 @@ namespace BatchConverter
 
         private static Preset FindPresetFromEffectModel(EffectModel effect)
         {
-            foreach (Preset x in CurrentJobModel.SfJob.ProcessList)
+            // The row's entry is the one at its grid position, as SetPresetForEffect writes it.
+            int position = CurrentJobModel.EffectPosition(effect);
+            if (position < 0 || position >= CurrentJobModel.SfJob.ProcessList.Count)
             {
-                // Matches by name alone, so if the same effect is used twice, the first entry in
-                // ProcessList is the one returned.
-                if (x.OwnerNameText == effect.Name)
-                {
-                    return x;
-                }
+                return null;
             }
-            return null;
+            return CurrentJobModel.SfJob.ProcessList[position];
         }
 
         /// <summary>
-        /// A blank row is removed from the model first. Execution then continues, and a process
-        /// entry whose owner name is "" would also be removed.
+        /// A blank row is removed from the model first; the grid then ends with a blank row again.
         /// </summary>
         public static void DeleteEffect(EffectModel currentEffect)
         {
@@ -698,6 +709,7 @@ namespace BatchConverter
                 CurrentJobModel.SfJob.ProcessList.RemoveAt(thisPreset);
                 CurrentJobModel.RemoveEffect(currentEffect);
             }
+            AddEmptyEffect();
         }
 
         public static void EffectMoveUp(EffectModel effect)
@@ -1071,7 +1083,7 @@ namespace BatchConverter
         {
             foreach (Preset x in CurrentJobModel.SfJob.RenderList)
             {
-                if (x.OwnerNameText == renderer.Name && x.ID == renderer.ID)
+                if (IsEntryOfRenderer(x, renderer))
                 {
                     return x;
                 }
@@ -1084,15 +1096,17 @@ namespace BatchConverter
             // Special case
             if (currentRenderer.Name == "")
             {
-                // A blank row is removed from the model and then processed again below with a
-                // lookup that finds nothing, so RemoveAt receives null.
                 CurrentJobModel.RemoveRenderer(currentRenderer);
             }
 
             Preset thisPreset = FindPresetFromRendererModel(currentRenderer);
-            // Remove both because we need to be in sync.
-            CurrentJobModel.SfJob.RenderList.RemoveAt(thisPreset);
-            CurrentJobModel.RemoveRenderer(currentRenderer);
+            if (thisPreset != null)
+            {
+                // Remove both because we need to be in sync.
+                CurrentJobModel.SfJob.RenderList.RemoveAt(thisPreset);
+                CurrentJobModel.RemoveRenderer(currentRenderer);
+            }
+            AddEmptyRenderer();
         }
 
         public static void ChangeRenderer(RendererModel activeRenderer, RendererModel newRenderer)

@@ -88,10 +88,11 @@ namespace BatchConverter
         private void cmbEffects_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // model is the row being edited, and m is the effect picked in its first combo box.
-            // Both must be present to continue.
+            // Both must be present, and m another effect: the binding selects the row's own
+            // effect when the row is shown, which must not reset its preset.
             EffectModel model = (sender as ComboBox).DataContext as EffectModel;
             EffectModel m = (sender as ComboBox).SelectedItem as EffectModel;
-            if (model == null || m == null)
+            if (model == null || m == null || m.Name == model.Name)
             {
                 return;
             }

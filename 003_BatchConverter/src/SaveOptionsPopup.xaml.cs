@@ -21,6 +21,7 @@ namespace BatchConverter
             }
         }
         private RendererModel m_renderer;
+        private bool m_confirmed;
 
         /// <summary>
         /// With this constructor, MyRenderer must be assigned before use, or the bindings have no
@@ -74,29 +75,34 @@ namespace BatchConverter
             }
         }
 
-        /// <summary>
-        /// Only the export location is restored from the job here.
-        /// </summary>
         public void ResetAllSettings()
         {
-            // ResetAllSettings is called when we cancel the window via Cancel button
+            // ResetAllSettings is called when the window closes without OK (Cancel, Escape, title bar)
             JobManager.SetExportLocationForRendererFromJob(MyRenderer);
+            JobManager.SetFileNamingForRendererFromJob(MyRenderer);
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
             ConfirmAllSettings();
+            m_confirmed = true;
             this.Close();
         }
 
         /// <summary>
-        /// IsCancel also routes Escape to this handler. Closing through the title bar skips
-        /// ResetAllSettings.
+        /// IsCancel also routes Escape to this handler. Window_Closing restores the settings.
         /// </summary>
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            ResetAllSettings();
             this.Close();
+        }
+
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            if (!m_confirmed)
+            {
+                ResetAllSettings();
+            }
         }
 
         private void btnBrowse_Click(object sender, RoutedEventArgs e)
