@@ -138,21 +138,24 @@ namespace Forge.Tests
         }
 
         [Fact]
-        public void ContextMenuScriptRunsTheJobOnAFolder()
+        public void ContextMenuScriptRunsTheJobOnAFolderWithAmpersand()
         {
-            Audio("in/a.wav");
-            Audio("in/sub/b.mp3");
-            Audio("in/notes.txt");
+            string folder = Path.Combine(m_dir, "Simon & Garfunkel");
+            Directory.CreateDirectory(Path.Combine(folder, "sub"));
+            Audio("Simon & Garfunkel/a.wav");
+            Audio("Simon & Garfunkel/sub/b.mp3");
+            Audio("Simon & Garfunkel/notes.txt");
             string jobFile = Path.Combine(m_dir, "Job.bj");
             Assert.True(BatchJobLoader.SaveToFile(TwoEffectsTwoRenderers(), jobFile));
             string script = Path.Combine(Path.GetDirectoryName(typeof(Engine).Assembly.Location), "IAScripts", "RunBatchJobDir.cs");
 
-            m_host.RunScriptFile(script, "fileordir=" + Path.Combine(m_dir, "in") + " & bj_file=" + jobFile, false);
+            // The command line as JobManager.writeRegKeys writes it, with the clicked folder for %1%.
+            m_host.RunScriptFile(script, "fileordir=" + folder + " & bj_file=" + jobFile, false);
 
             Assert.Empty(m_app.Errors);
             Assert.True(File.Exists(Path.Combine(m_dir, "out", "a_web.mp3")));
             Assert.True(File.Exists(Path.Combine(m_dir, "out", "b_web.mp3")));
-            Assert.True(File.Exists(Path.Combine(m_dir, "in", "sub", "b_copy.mp3")));
+            Assert.True(File.Exists(Path.Combine(folder, "sub", "b_copy.mp3")));
             Assert.False(File.Exists(Path.Combine(m_dir, "out", "notes_web.mp3")));
             Assert.Empty(m_app.Files);
             Assert.Contains(m_app.Output, line => line.Contains("b.mp3 | Updating metadata... b.mp3 | OK"));

@@ -1,6 +1,7 @@
 // Runs a batch job on the file or folder that was clicked in the Explorer context menu. The menu
 // command (JobManager.writeRegKeys) starts the host with this script and the arguments
-// "fileordir=<clicked path> & bj_file=<job>".
+// "fileordir=<clicked path> & bj_file=<job>". The clicked path may hold "&" itself, so both are
+// taken from the raw arguments around the last "& bj_file=".
 using System;
 using System.IO;
 using ZaltaRen;
@@ -10,8 +11,11 @@ public class EntryPoint
 {
     public void FromZaltaRen(IScriptableApp app, ScriptArgs args)
     {
-        string target = args.ValueOf("fileordir");
-        string jobFile = args.ValueOf("bj_file");
+        string raw = Script.RawArgs;
+        int start = raw.IndexOf("fileordir=") + "fileordir=".Length;
+        int split = raw.LastIndexOf("& bj_file=");
+        string target = raw.Substring(start, split - start).Trim();
+        string jobFile = raw.Substring(split + "& bj_file=".Length).Trim();
 
         BatchJob job = BatchJobLoader.LoadFromFile(jobFile);
         if (job == null)
@@ -32,7 +36,8 @@ public class EntryPoint
             app.OutputText(String.Format("{0} {1} | {2} | {3} | {4}", e.Time, e.Filename, e.Step, e.Status, e.Output));
         };
 
-        if (engine.Run(job, list) != SfStatus.Success)
+        SfStatus status = engine.Run(job, list);
+        if (status != SfStatus.Success && status != SfStatus.Cancel)
             throw new ApplicationException("The batch job '" + Path.GetFileName(jobFile) + "' failed on " + target);
     }
 }

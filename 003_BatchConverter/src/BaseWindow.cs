@@ -174,12 +174,11 @@ namespace BatchConverter
             m_appName = m_forge.GetProductName();
             // Numbers 15 to 40 are tried in ascending order, and the first that occurs anywhere in
             // the product name wins, wherever it sits. For "App 16.0 x", 15 is not found, 16 is
-            // found at index 4, and "16.0" is taken. At least one character must follow the four
-            // taken.
+            // found at index 4, and "16.0" is taken; the four may end the name, as in "App 15.0".
             int startIndex = -1;
             for (int i = 15; i <= 40 && startIndex == -1; i++)
                 startIndex = m_appName.IndexOf(String.Format("{0}", i));
-            if (startIndex > -1 && (startIndex + 4) < m_appName.Length)
+            if (startIndex > -1 && (startIndex + 4) <= m_appName.Length)
             {
                 m_versionString = m_appName.Substring(startIndex, 4);
             }
@@ -187,8 +186,8 @@ namespace BatchConverter
             m_pathToForgeExe = m_forge.GetPathToForge();
             m_IAScriptDir = m_forge.GetPathToIAScripts();
 
-            if (!System.IO.Directory.Exists(m_actionsDir)) { }
-            if (!System.IO.Directory.Exists(m_iconsDir)) { }
+            if (!System.IO.Directory.Exists(m_actionsDir)) { System.IO.Directory.CreateDirectory(m_actionsDir); }
+            if (!System.IO.Directory.Exists(m_iconsDir)) { System.IO.Directory.CreateDirectory(m_iconsDir); }
 
             this.ResizeMode = ResizeMode.CanResizeWithGrip;
 

@@ -42,6 +42,8 @@ namespace ZaltaRen.BatchConverter
 
         /// <summary>
         /// A failed step is reported and the run goes on with the next file; the result is then Fail.
+        /// A job whose global export folder is asked later asks once, before the first file; a
+        /// cancelled prompt processes no file and gives Cancel.
         /// </summary>
         public SfStatus Run(BatchJob job, FileRegionCollection files)
         {
@@ -66,6 +68,17 @@ namespace ZaltaRen.BatchConverter
                         regions.Add(new FileRegion(path, region, region.DoNotClose));
                         roots.Add(region.Filename);
                     }
+                }
+            }
+
+            string askedFolder = null;
+            if (job.Export.UseGlobalExportSettings && job.Export.AskForFolderLater && regions.Count > 0)
+            {
+                askedFolder = SfHelpers.ChooseDirectory(Resources.bc_chooseFolder_Desc, Path.GetDirectoryName(Path.GetFullPath(regions[0].Filename)));
+                if (askedFolder == null)
+                {
+                    RaiseStatus("", "", "", Resources.bc_Engine_BatchCancelled);
+                    return SfStatus.Cancel;
                 }
             }
 
@@ -121,7 +134,7 @@ namespace ZaltaRen.BatchConverter
                         if (renderer == null)
                             throw new ApplicationException(p.OwnerNameText);
                         string ext = sameAsSource ? Path.GetExtension(region.Filename) : "." + renderer.Extension;
-                        output = OutputPath(job.Export, p, region.Filename, roots[i], ext);
+                        output = OutputPath(job.Export, p, region.Filename, roots[i], ext, askedFolder);
                         failFormat = Resources.bc_Engine_SaveFailFmt + " {0}";
                         Directory.CreateDirectory(Path.GetDirectoryName(output));
                         file.RenderAs(output, renderer.Guid ?? renderer.Name, sameAsSource ? null : p.PresetBlob, region,
@@ -175,18 +188,18 @@ namespace ZaltaRen.BatchConverter
 
         /// <summary>
         /// The output file of one render: folder and name suffix from the job's global export settings
-        /// when it uses them, else from the render preset; an empty or "Same As Source" folder is the
-        /// source's own folder, and such a suffix none. With PreserveSubFolders, a file found in a
-        /// folder keeps its subfolder below the output folder.
+        /// when it uses them (the folder that was asked for, if any), else from the render preset; an
+        /// empty or "Same As Source" folder is the source's own folder, and such a suffix none. With
+        /// PreserveSubFolders, a file found in a folder keeps its subfolder below the output folder.
         /// </summary>
-        public static string OutputPath(ExportInfo export, Preset preset, string source, string root, string ext)
+        public static string OutputPath(ExportInfo export, Preset preset, string source, string root, string ext, string askedFolder = null)
         {
             string sourceDir = Path.GetDirectoryName(source);
             string folder, append;
             bool preserve;
             if (export.UseGlobalExportSettings)
             {
-                folder = export.GlobalExportFolderSameAsSource ? null : export.GlobalExportFolder;
+                folder = askedFolder ?? (export.GlobalExportFolderSameAsSource ? null : export.GlobalExportFolder);
                 append = export.GlobalFileAppend;
                 preserve = export.PreserveSubFolders;
             }

@@ -134,7 +134,7 @@ namespace ZaltaRenHost
         }
 
         public string GetPathToIAScripts() { return ProgramFolder + "IAScripts" + Path.DirectorySeparatorChar; }
-        public string GetProductName() { return "ZALTAREN Pro 16.0 (host stand-in)"; }
+        public string GetProductName() { return "ZALTAREN Pro 15.0" + (Environment.Is64BitProcess ? " (x64)" : ""); }
         public string GetPathToForge() { return Assembly.GetExecutingAssembly().Location; }
         public void Exit(CloseOptions opt, int nExitValue) { Environment.Exit(nExitValue); }
 

@@ -9,7 +9,7 @@ namespace ZaltaRenHost
 {
     public static class Program
     {
-        // ZaltaRenHost.exe [audio files...] -SCRIPT:<file> [-SCRIPTARGS:"<args>"] [-CONTEXTMENU] [-NOPLUGINMAN]
+        // forge150.exe [audio files...] -SCRIPT:<file> [-SCRIPTARGS:"<args>"] [-CONTEXTMENU] [-NOPLUGINMAN]
         public static int Main(string[] args)
         {
             string script = null;
@@ -26,7 +26,7 @@ namespace ZaltaRenHost
             }
             if (null == script)
             {
-                Console.Error.WriteLine("usage: ZaltaRenHost.exe [audio files...] -SCRIPT:<file> [-SCRIPTARGS:\"<args>\"] [-CONTEXTMENU] [-NOPLUGINMAN]");
+                Console.Error.WriteLine("usage: forge150.exe [audio files...] -SCRIPT:<file> [-SCRIPTARGS:\"<args>\"] [-CONTEXTMENU] [-NOPLUGINMAN]");
                 return 2;
             }
 
