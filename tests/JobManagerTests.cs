@@ -229,6 +229,29 @@ namespace Forge.Tests
         }
 
         [Fact]
+        public void JobTreeListsOnlyJobsAtEveryDepth()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "forge-tree-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "sub"));
+            foreach (string name in new[] { "Job.bj", "notes.txt", "sub/Inner.bj", "sub/desktop.ini" })
+                File.WriteAllText(Path.Combine(root, name), "");
+            try
+            {
+                // As the Action designer's jobs tree sets it up.
+                DirectoryTreeModel tree = new DirectoryTreeModel(root);
+                tree.SetFilters(DirectoryTreeModel.GetFileTypeFilter(".bj"), null);
+                tree.Update();
+
+                Assert.Equal(new[] { "Job.bj" }, tree.RootDirectory.Files.Select(f => Path.GetFileName(f.FilePath)));
+                Assert.Equal(new[] { "Inner.bj" }, tree.RootDirectory.Subfolders.Single().Files.Select(f => Path.GetFileName(f.FilePath)));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public void FinalizeAddsReplacesAndRemovesEachProcessingStep()
         {
             Init(true);

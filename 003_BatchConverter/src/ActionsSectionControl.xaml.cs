@@ -73,10 +73,9 @@ namespace BatchConverter
 
                                                                             return true;
                                                                           } );
-        // Only this branch calls Update here, so in export mode the new root is listed exactly as
-        // UserDirectory built it.
-        m_tree.Update();
       }
+      // Both modes list only their own files, at every depth, from the start.
+      m_tree.Update();
 
       // Files go in before folders at the top level. Update keeps the same order, so the two lists
       // must stay in step.

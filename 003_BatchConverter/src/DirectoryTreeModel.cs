@@ -62,25 +62,33 @@ namespace BatchConverter
         // Refills the structure
         public void Update()
         {
-            // Only the root's direct subfolders and files are filtered here.
             RootDirectory.Fill();
+            Filter(RootDirectory);
+        }
 
+        // Filters a folder's subfolders and files, and those of every subfolder it keeps.
+        private void Filter(UserDirectory parent)
+        {
             // Walks backward so RemoveAt does not shift entries that are still to be checked.
-            for (int i = RootDirectory.Subfolders.Count - 1; i >= 0; i--)
+            for (int i = parent.Subfolders.Count - 1; i >= 0; i--)
             {
-                UserDirectory dir = RootDirectory.Subfolders.ElementAt(i);
+                UserDirectory dir = parent.Subfolders.ElementAt(i);
                 if (!dir.Exists || !m_dirFilter(dir))
                 {
-                    RootDirectory.Subfolders.RemoveAt(i);
+                    parent.Subfolders.RemoveAt(i);
+                }
+                else
+                {
+                    Filter(dir);
                 }
             }
 
-            for (int i = RootDirectory.Files.Count - 1; i >= 0; i--)
+            for (int i = parent.Files.Count - 1; i >= 0; i--)
             {
-                UserFile file = RootDirectory.Files.ElementAt(i);
+                UserFile file = parent.Files.ElementAt(i);
                 if (!file.Exists || !m_fileFilter(file))
                 {
-                    RootDirectory.Files.RemoveAt(i);
+                    parent.Files.RemoveAt(i);
                 }
             }
         }

@@ -121,9 +121,10 @@ namespace BatchConverter
             string presetFolderFullPath = SelectedDirectory.DirectoryPath + PresetNameText;
             string presetExtension = ".bj";
             if (JobManager.IsExportMode) presetExtension = ".sfexp";
-            // DirectoryPath is joined without a separator, so it must end with one. Example:
-            // "D:\Jobs\" and "Mix" give "D:\Jobs\Mix.bj", or "Mix.sfexp" in export mode.
-            string presetFullPath = SelectedDirectory.DirectoryPath + PresetNameText + presetExtension;
+            // The same path that btnSavePreset_Click saves to: a separator is added to a folder path
+            // without one. Example: "D:\Jobs\Podcast" and "Mix" give "D:\Jobs\Podcast\Mix.bj", or
+            // "Mix.sfexp" in export mode.
+            string presetFullPath = SelectedDirectory.DirectoryPath + (SelectedDirectory.DirectoryPath.EndsWith("\\") ? "" : "\\") + PresetNameText + presetExtension;
 
             if (File.Exists(presetFullPath) == true)
             {
@@ -167,6 +168,8 @@ namespace BatchConverter
             {
                 JobManager.CurrentJobModel.SfJob.InstantActionIconName = "";
             }
+            // The context menu follows the box as it is when OK is pressed.
+            JobManager.setAddToCM(ckbAddToCM.IsChecked == true);
 
             // Closes the dialog with ShowDialog returning true; this method does not write the
             // preset file.
@@ -216,18 +219,14 @@ namespace BatchConverter
             if (ckbAddToCM.IsChecked == true)
             {
                 // At most 16 jobs may be in the context menu. At 16 or more, the box is unchecked
-                // again and JobManager is not told.
+                // again. OK tells JobManager the box's state.
                 if (JobManager.CountCMJobs() >= 16)
                 {
                     MessageBox.Show(BatchConverter.Properties.Resources.MaximumCMJobsExceededWarning, "ZALTAREN");
                     // Reset the checkbox
                     ckbAddToCM.IsChecked = false;
-                    return;
                 }
-                // The choice goes to JobManager when the box is clicked, not when OK is pressed.
-                JobManager.setAddToCM(true);
             }
-            else JobManager.setAddToCM(false);
         }
 
         // Implement dynamic text-changing events for window
