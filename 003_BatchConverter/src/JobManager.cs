@@ -226,39 +226,36 @@ namespace BatchConverter
         }
 
         /// <summary>
-        /// Looks up the preset by exact name among the renderer's presets. On a match, the export
-        /// folder and file suffix are copied into the job entry, with "" used where the source
-        /// folder or source name is kept.
+        /// Looks up the preset by exact name among the renderer's presets, adding it when it is not
+        /// there. The export folder and file suffix are copied into the job entry, with "" used
+        /// where the source folder or source name is kept.
         /// </summary>
         public static void SetPresetForRenderer(RendererModel currentRenderer, ISfGenericPreset chosenPreset)
         {
             int position = CurrentJobModel.RendererPosition(currentRenderer);
             Preset preset = new Preset();
+            PresetModel selected = null;
             foreach (PresetModel p in currentRenderer.Presets)
             {
                 if (chosenPreset.Name == p.Name)
                 {
-                    currentRenderer.SelectedPreset = p;
-                    preset.ID = currentRenderer.ID;
-                    preset.OwnerNameText = currentRenderer.SfRenderer.Name;
-                    preset.PresetBlob = p.SfPreset;
-                    preset.PresetName = p.Name;
-                    preset.OutFolder = currentRenderer.Export.OutFolderSameAsSource ? "" : currentRenderer.Export.OutFolder;
-                    preset.OutPreserveSubfolders = currentRenderer.Export.PreserveSubFolders;
-                    preset.OutFileAppend = currentRenderer.Export.OutNameSameAsSource ? "" : currentRenderer.Export.OutNameAppend;
-                    CurrentJobModel.SfJob.RenderList[position] = preset;
-                    return;
+                    selected = p;
+                    break;
                 }
             }
 
             // not in the list.
-            PresetModel newPreset = new PresetModel(chosenPreset);
-            currentRenderer.Presets.Add(newPreset);
-            currentRenderer.SelectedPreset = newPreset;
+            if (selected == null)
+            {
+                selected = new PresetModel(chosenPreset);
+                currentRenderer.Presets.Add(selected);
+            }
+
+            currentRenderer.SelectedPreset = selected;
             preset.ID = currentRenderer.ID;
             preset.OwnerNameText = currentRenderer.SfRenderer.Name;
-            preset.PresetBlob = newPreset.SfPreset;
-            preset.PresetName = newPreset.Name;
+            preset.PresetBlob = selected.SfPreset;
+            preset.PresetName = selected.Name;
             preset.OutFolder = currentRenderer.Export.OutFolderSameAsSource ? "" : currentRenderer.Export.OutFolder;
             preset.OutPreserveSubfolders = currentRenderer.Export.PreserveSubFolders;
             preset.OutFileAppend = currentRenderer.Export.OutNameSameAsSource ? "" : currentRenderer.Export.OutNameAppend;

@@ -538,12 +538,13 @@ namespace ZaltaRen
                 {
                     return Assembly.GetExecutingAssembly();
                 }
+                string szHost = Path.Combine(m_szForgeLocalPath, szName);
                 string szLocal = Path.Combine(m_szScriptPath, szName);
-                if (!File.Exists(Path.Combine(m_szForgeLocalPath, szName)) && File.Exists(szLocal))
+                if (!File.Exists(szHost) && File.Exists(szLocal))
                 {
                     return Assembly.LoadFrom(szLocal);
                 }
-                return Assembly.LoadFrom(Path.Combine(m_szForgeLocalPath, szName));
+                return Assembly.LoadFrom(szHost);
             }
 
 			protected void Run(Assembly asm, string className, string methodName)
