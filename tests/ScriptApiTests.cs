@@ -115,23 +115,24 @@ namespace Forge.Tests
             ICustomMarshaler m = SfAudioArrayMarshaler.GetInstance("");
 
             double[] samples = new double[4];
+            // The pointer is the SAFEARRAY header (cDims first); the VARTYPE is the 4 bytes before it.
             IntPtr p = m.MarshalManagedToNative(samples);
-            Assert.Equal((int)VarEnum.VT_R8, Marshal.ReadInt32(p, 0));
-            Assert.Equal(1, Marshal.ReadInt16(p, 4));
-            Assert.Equal(8, Marshal.ReadInt32(p, 8));
-            Assert.Equal(4, Marshal.ReadInt32(p, 24));
+            Assert.Equal((int)VarEnum.VT_R8, Marshal.ReadInt32(p, -4));
+            Assert.Equal(1, Marshal.ReadInt16(p, 0));
+            Assert.Equal(8, Marshal.ReadInt32(p, 4));
+            Assert.Equal(4, Marshal.ReadInt32(p, 20));
             m.CleanUpNativeData(p);
 
             short[,] frames = new short[3, 2];
             p = m.MarshalManagedToNative(frames);
-            Assert.Equal((int)VarEnum.VT_I2, Marshal.ReadInt32(p, 0));
-            Assert.Equal(2, Marshal.ReadInt16(p, 4));
-            Assert.Equal(3, Marshal.ReadInt32(p, 24));
-            Assert.Equal(2, Marshal.ReadInt32(p, 32));
+            Assert.Equal((int)VarEnum.VT_I2, Marshal.ReadInt32(p, -4));
+            Assert.Equal(2, Marshal.ReadInt16(p, 0));
+            Assert.Equal(3, Marshal.ReadInt32(p, 20));
+            Assert.Equal(2, Marshal.ReadInt32(p, 28));
             // pvData points at the pinned array itself.
-            Marshal.WriteInt16(Marshal.ReadIntPtr(p, 16), 2, 42);
+            Marshal.WriteInt16(Marshal.ReadIntPtr(p, 12), 2, 42);
             Assert.Equal(42, frames[0, 1]);
-            GCHandle gch = GCHandle.FromIntPtr(Marshal.ReadIntPtr(p, 48));
+            GCHandle gch = GCHandle.FromIntPtr(Marshal.ReadIntPtr(p, 44));
             Assert.Same(frames, gch.Target);
             m.CleanUpNativeData(p);
             m.CleanUpNativeData(IntPtr.Zero);
@@ -140,6 +141,32 @@ namespace Forge.Tests
             Assert.Throws<SafeArrayTypeMismatchException>(() => m.MarshalManagedToNative(new string[1]));
             Assert.Throws<SafeArrayTypeMismatchException>(() => m.MarshalManagedToNative(new decimal[1]));
             Assert.Throws<ArgumentException>(() => m.MarshalManagedToNative(42));
+        }
+
+        [Fact]
+        public void ComEnumeratorsHaveMarshalerAndFetchedCount()
+        {
+            // Every for-each enumerator of the CD-database interfaces names a loadable marshaler.
+            foreach (Type t in typeof(GraceNote.ICddbTracks).Assembly.GetTypes())
+            {
+                System.Reflection.MethodInfo get = t.Namespace == "GraceNote" ? t.GetMethod("GetEnumerator") : null;
+                if (null == get)
+                    continue;
+                MarshalAsAttribute ma = (MarshalAsAttribute)get.ReturnParameter.GetCustomAttributes(typeof(MarshalAsAttribute), false)[0];
+                Assert.True(typeof(ICustomMarshaler).IsAssignableFrom(Type.GetType(ma.MarshalType, true)), t.Name);
+            }
+
+            // IEnumVARIANT.Next reports the number fetched through pceltFetched.
+            SfSummaryInfo summary = new SfSummaryInfo();
+            summary.Title = "t";
+            IntPtr fetched = Marshal.AllocCoTaskMem(4);
+            object item;
+            Assert.Equal(0u, summary._NewEnum.Next(1, out item, fetched));
+            Assert.Equal(1, Marshal.ReadInt32(fetched));
+            Assert.Equal(SfSummaryInfo.fccTitle, item);
+            Assert.Equal(1u, summary._NewEnum.Next(0, out item, fetched));
+            Assert.Equal(0, Marshal.ReadInt32(fetched));
+            Marshal.FreeCoTaskMem(fetched);
         }
     }
 }

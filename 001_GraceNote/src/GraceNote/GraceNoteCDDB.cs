@@ -93,7 +93,7 @@ namespace GraceNote {
     /// <summary>
     /// DispId -4 gives late-bound callers the enumerator they use for a for-each over this list.
     /// </summary>
-    [DispId(-4)] [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")] IEnumerator GetEnumerator();
+    [DispId(-4)] [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")] IEnumerator GetEnumerator();
     
     /// <summary>
     /// The default member returns a VARIANT, so callers receive an object and not an ICddbURL
@@ -149,7 +149,7 @@ namespace GraceNote {
     
     [DispId(1)] int Count { get; }
     
-    [DispId(-4)] [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")] IEnumerator GetEnumerator();
+    [DispId(-4)] [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")] IEnumerator GetEnumerator();
     
     [DispId(0)]  object   this[ int lIndex] { [return: MarshalAs(UnmanagedType.Struct)] get ; }
     

@@ -43,7 +43,7 @@ namespace GraceNote
 		/// iteration over the list.
 		/// </summary>
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		System.Collections.IEnumerator GetEnumerator();
 	}
 
@@ -320,7 +320,7 @@ namespace GraceNote
 		/// custom-marshalled IEnumerator.
 		/// </summary>
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		System.Collections.IEnumerator GetEnumerator();
 	}
 	
@@ -353,7 +353,7 @@ namespace GraceNote
 		ICddbGenre GetMetaGenre(int GenreIndex);
 
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		System.Collections.IEnumerator GetEnumerator();
 	}
 
@@ -595,7 +595,7 @@ namespace GraceNote
 		ICddbLanguage GetLanguageInfo(string LanguageId);
 
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		System.Collections.IEnumerator GetEnumerator();
 
 	}
@@ -952,7 +952,7 @@ namespace GraceNote
 		ICddbRegion GetRegionInfo(string RegionId);
 
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		System.Collections.IEnumerator GetEnumerator();
 
 	}
@@ -1030,7 +1030,7 @@ namespace GraceNote
 		ICddbRole GetRoleInfo(string RoleId);
 
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		System.Collections.IEnumerator GetEnumerator();
 
 	}
@@ -1063,7 +1063,7 @@ namespace GraceNote
 		ICddbRoleList GetRoleList(int ListIndex);
 
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		System.Collections.IEnumerator GetEnumerator();
 
 	}
@@ -1169,7 +1169,7 @@ namespace GraceNote
 		ICddbSegment GetSegment(int SegmentIndex);
 
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		System.Collections.IEnumerator GetEnumerator();
 
 	}

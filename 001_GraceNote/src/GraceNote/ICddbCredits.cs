@@ -23,7 +23,7 @@ namespace GraceNote
         /// collection.
         /// </summary>
         [DispId(-4)]
-        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         IEnumerator GetEnumerator();
 
         /// <summary>

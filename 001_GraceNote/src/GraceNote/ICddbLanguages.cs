@@ -25,7 +25,7 @@ namespace GraceNote
         ICddbLanguage GetLanguage(int LanguageIndex);
 
         [DispId(-4)]
-        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         IEnumerator GetEnumerator();
     }
 }

@@ -23,7 +23,7 @@ namespace GraceNote
     /// DispId -4 is the standard COM slot for _NewEnum, and it is what lets IDispatch callers run a
     /// for-each over this collection.
     /// </summary>
-    [DispId(-4)] [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "")] IEnumerator GetEnumerator();
+    [DispId(-4)] [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")] IEnumerator GetEnumerator();
     
     /// <summary>
     /// DispId 0 makes this indexer the default member. Its result is marshaled as a VARIANT, so

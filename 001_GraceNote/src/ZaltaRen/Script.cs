@@ -471,10 +471,13 @@ namespace ZaltaRen
 			form.AcceptButton = btnOK;
 			pt.X -= btnOK.Width + 10;
 
-			DialogResult result = form.ShowDialog(owner);
-			if (DialogResult.OK == result)
-				return tb.SelectedItem;
-			return null;
+			using (form)
+			{
+				DialogResult result = form.ShowDialog(owner);
+				if (DialogResult.OK == result)
+					return tb.SelectedItem;
+				return null;
+			}
 		}
 
 		public static string WaitForInputString(System.Windows.Forms.IWin32Window owner, string strTitle, string strPrompt, string strDefault, bool fMultiline)
@@ -535,10 +538,13 @@ namespace ZaltaRen
 				form.AcceptButton = btnOK;
 			pt.X -= btnOK.Width + 10;
 
-			DialogResult result = form.ShowDialog(owner);
-			if (DialogResult.OK == result)
-				return tb.Text;
-			return null;
+			using (form)
+			{
+				DialogResult result = form.ShowDialog(owner);
+				if (DialogResult.OK == result)
+					return tb.Text;
+				return null;
+			}
 		}
 		
 		public static string WaitForInputString(string strTitle, string strPrompt, string strDefault, bool fMultiline)

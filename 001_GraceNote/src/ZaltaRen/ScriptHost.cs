@@ -11,10 +11,9 @@ namespace ZaltaRen
     [ComVisible(false)]
 	public class ScriptHost : IScriptHost
 	{
-		public ScriptHost()
+		static ScriptHost()
 		{
-            // Every host instance adds its own AssemblyResolve handler and none is ever removed,
-            // so constructing several hosts registers the resolver several times.
+            // The AssemblyResolve handler is static, so it is registered once for every host.
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(ScriptManager.ResolveAssemblyRef);
 		}
         private string m_szForgeLocalPath = null;

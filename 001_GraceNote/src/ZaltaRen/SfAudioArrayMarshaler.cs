@@ -35,6 +35,9 @@ namespace ZaltaRen
 			public IntPtr gch;
 		}
 
+		// The VARTYPE sits just before the SAFEARRAY header, at the start of NativeSA.
+		private static readonly int HeaderOffset = (int)Marshal.OffsetOf(typeof(NativeSA), "cDims");
+
 		public int GetNativeDataSize()
 		{
 			return Marshal.SizeOf(new NativeSA());
@@ -117,6 +120,8 @@ namespace ZaltaRen
 				// does not resize or destroy it.
 				nativeSA.cLocks = 1;
 				Marshal.StructureToPtr(nativeSA, pNativeData, false);
+				// Native code gets the SAFEARRAY header, which follows the element VARTYPE.
+				pNativeData += HeaderOffset;
 			}
 			catch
 			{
@@ -138,6 +143,7 @@ namespace ZaltaRen
 			// A null pointer is skipped so a failed marshal can be cleaned up safely.
 			if (pNative == IntPtr.Zero)
 				return;
+			pNative -= HeaderOffset;
 			NativeSA nativeSA = (NativeSA) Marshal.PtrToStructure(pNative, typeof(NativeSA));
 			// The handle must be freed before the memory holding it, or the array stays pinned
 			// forever.

@@ -221,7 +221,7 @@ namespace ZaltaRen
                 {
                     return null;
                 }
-                // One host serves every preset: each ScriptHost adds an AssemblyResolve handler.
+                // One host serves every preset.
                 if (null == s_fieldsHost)
                 {
                     s_fieldsHost = new ScriptHost();
@@ -323,10 +323,15 @@ namespace ZaltaRen
             m_enum = items.GetEnumerator();
         }
 
-        public uint Next(uint celt, out object rgvar)
+        public uint Next(uint celt, out object rgvar, IntPtr pceltFetched)
         {
             rgvar = null;
-            if (0 == celt || !m_enum.MoveNext())
+            uint fetched = (0 != celt && m_enum.MoveNext()) ? 1u : 0u;
+            if (IntPtr.Zero != pceltFetched)
+            {
+                Marshal.WriteInt32(pceltFetched, (int)fetched);
+            }
+            if (0 == fetched)
             {
                 return 1; // S_FALSE
             }

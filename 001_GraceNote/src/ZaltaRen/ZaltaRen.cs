@@ -170,12 +170,14 @@ namespace ZaltaRen
 			/// <summary>
 			/// PreserveSig returns the raw HRESULT instead of throwing, so S_FALSE at the end of
 			/// the enumeration comes back as a value. Only a single out object is declared, so
-			/// callers should request one element at a time.
+			/// callers should request one element at a time; pceltFetched (which may be null)
+			/// receives the number fetched.
 			/// </summary>
 			[PreserveSig]
 			uint Next(
 				[In] uint celt,
-				[Out] out object rgvar
+				[Out] out object rgvar,
+				[In] IntPtr pceltFetched
 				);
 		
 			void Skip(
