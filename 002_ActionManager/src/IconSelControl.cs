@@ -3,6 +3,7 @@ using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;
+using System.Linq;
 using System.Collections.ObjectModel;
 using BatchConverter;
 using Microsoft.Win32;
@@ -58,7 +59,7 @@ namespace ActionManager
             JobPath = MainWindow.m_pathToActions + e.NewValue.ToString() + ".bj";
             BatchJob job = BatchJobLoader.LoadFromFile(JobPath);
             // When the two names match different files, the later entry in the list wins.
-            foreach (UserFile file in RootDirectoryItems)
+            foreach (UserFile file in RootDirectoryItems.OfType<UserFile>())
             {
                 // The context menu icon is stored as a full path, the instant action icon only as
                 // a file name.
@@ -108,8 +109,8 @@ namespace ActionManager
                 // Add the resulting directories and files to the ObservableCollection
                 foreach (UserFile file in m_tree.RootDirectory.Files)
                 {
-                    // Files come first, then subfolders, which is also the order OnSetTextChanged
-                    // searches.
+                    // Files come first, then subfolders, of which OnSetTextChanged searches the
+                    // files.
                     RootDirectoryItems.Add(file);
                 }
 
@@ -127,6 +128,11 @@ namespace ActionManager
             UserFile file = (sender as System.Windows.Controls.ComboBox).SelectedItem as UserFile;
             // Only the in-memory job changes here. Nothing is written until Apply.
             this.SelectedIcon = file;
+            // A folder entry or an empty selection names no icon, so the job keeps its own.
+            if (null == file)
+            {
+                return;
+            }
             foreach (BatchJobFile jobfile in MainWindow.Files)
             {
                 // Plain string equality, so JobPath and FullPath must be spelled the same way for
