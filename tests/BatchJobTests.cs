@@ -33,6 +33,8 @@ namespace Forge.Tests
             render.OutPreserveSubfolders = true;
             render.ID = 42;
             job.RenderList.Add(render);
+            // An output with no preset blob saves too.
+            job.RenderList.Add(new Preset { OwnerNameText = Rules.SameAsSource });
             job.MetadataSet.Title = new Metadata.MetaItem("Title", true);
             job.MetadataSet.Keywords = new Metadata.MetaItem("a; b", false);
             job.ContextMenuIconPath = "icon.png";
@@ -56,6 +58,7 @@ namespace Forge.Tests
                 Assert.Equal("_x", r.OutFileAppend);
                 Assert.True(r.OutPreserveSubfolders);
                 Assert.Equal(42, r.ID);
+                Assert.Equal(Rules.SameAsSource, loaded.RenderList[1].OwnerNameText);
                 Assert.Equal("Title", loaded.MetadataSet.Title.Text);
                 Assert.True(loaded.MetadataSet.Title.Force);
                 Assert.False(loaded.MetadataSet.Keywords.Force);
@@ -77,6 +80,22 @@ namespace Forge.Tests
                 File.SetAttributes(path, FileAttributes.Normal);
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void CopiedJobHasItsOwnSettings()
+        {
+            BatchJob job = new BatchJob();
+            job.ContextMenuIconPath = "icon.ico";
+            job.Watermark.DoWatermark = true;
+            job.Export.GlobalFileAppend = "_g";
+            BatchJob copy = new BatchJob(job);
+
+            copy.Clear();
+
+            Assert.True(job.Watermark.DoWatermark);
+            Assert.Equal("_g", job.Export.GlobalFileAppend);
+            Assert.Equal("icon.ico", copy.ContextMenuIconPath);
         }
 
         [Fact]

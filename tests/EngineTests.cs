@@ -111,6 +111,24 @@ namespace Forge.Tests
         }
 
         [Fact]
+        public void FolderRunNeedsNoInstrumentRenderer()
+        {
+            Audio("in/a.wav");
+            ISfRenderer dls = Inventory.Renderers.Single(r => r.IsInstrument);
+            Inventory.Renderers.Remove(dls);
+            try
+            {
+                FileRegionCollection files = new FileRegionCollection { new FileRegion(Path.Combine(m_dir, "in"), SfAudioSelection.All, false) { IsFolder = true } };
+                Assert.Equal(SfStatus.Success, new Engine().Run(TwoEffectsTwoRenderers(), files));
+                Assert.True(File.Exists(Path.Combine(m_dir, "out", "a_web.mp3")));
+            }
+            finally
+            {
+                Inventory.Renderers.Add(dls);
+            }
+        }
+
+        [Fact]
         public void OutputPathFollowsGlobalOrPresetSettings()
         {
             string source = Path.Combine(m_dir, "in", "sub", "x.wav");

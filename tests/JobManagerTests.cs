@@ -177,6 +177,16 @@ namespace Forge.Tests
             Assert.Equal("/global", model.Export.OutFolder);
             Assert.Equal("_all", model.Export.OutNameAppend);
             Assert.False(model.ExportProcessing.IsNormActive);
+
+            // New output ids differ within one millisecond and from the same time on other days.
+            Assert.NotEqual(IDGenerator.GenerateNewId(), IDGenerator.GenerateNewId());
+            Assert.True(IDGenerator.GenerateNewId() > DateTime.Today.Ticks / 1000);
+
+            // After a reset the watermark settings reach the new job.
+            model.DoWatermark = true;
+            model.Reset();
+            model.DoWatermark = true;
+            Assert.True(model.SfJob.Watermark.DoWatermark);
         }
 
         [Fact]
@@ -233,7 +243,7 @@ namespace Forge.Tests
         {
             string root = Path.Combine(Path.GetTempPath(), "forge-tree-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "sub"));
-            foreach (string name in new[] { "Job.bj", "notes.txt", "sub/Inner.bj", "sub/desktop.ini" })
+            foreach (string name in new[] { "Job.bj", "notes.txt", "sub/Inner.BJ", "sub/desktop.ini" })
                 File.WriteAllText(Path.Combine(root, name), "");
             try
             {
@@ -243,7 +253,7 @@ namespace Forge.Tests
                 tree.Update();
 
                 Assert.Equal(new[] { "Job.bj" }, tree.RootDirectory.Files.Select(f => Path.GetFileName(f.FilePath)));
-                Assert.Equal(new[] { "Inner.bj" }, tree.RootDirectory.Subfolders.Single().Files.Select(f => Path.GetFileName(f.FilePath)));
+                Assert.Equal(new[] { "Inner.BJ" }, tree.RootDirectory.Subfolders.Single().Files.Select(f => Path.GetFileName(f.FilePath)));
             }
             finally
             {

@@ -175,8 +175,8 @@ namespace BatchConverter
         }
 
         /// <summary>
-        /// Copy constructor. The lists and metadata are cloned. Watermark and export hold the same
-        /// instances as the source job, so a change through either job shows in both.
+        /// Copy constructor. The lists, metadata, watermark and export settings are cloned, so the
+        /// two jobs change independently.
         /// </summary>
         public BatchJob(BatchJob job)
         {
@@ -191,9 +191,10 @@ namespace BatchConverter
 
             filename = job.filename;
             instantActionIconName = job.instantActionIconName;
+            contextMenuIconPath = job.contextMenuIconPath;
 
-            watermark = job.watermark;
-            export = job.export;
+            watermark = job.watermark.Clone();
+            export = job.export.Clone();
         }
     }
 }

@@ -31,10 +31,10 @@ namespace BatchConverter
             }
         }
 
-        // Returns a filter that filters extensions
+        // Returns a filter that filters extensions, in any letter case
         public static Func<UserFile, bool> GetFileTypeFilter(string ext)
         {
-            return file => (Path.GetExtension(file.FilePath) == (ext.StartsWith(".") ? ext : "." + ext));
+            return file => string.Equals(Path.GetExtension(file.FilePath), ext.StartsWith(".") ? ext : "." + ext, StringComparison.OrdinalIgnoreCase);
         }
 
         // Set a filter

@@ -4,14 +4,17 @@ namespace BatchConverter
 {
     public class IDGenerator
     {
+        private static long lastId;
+
         /// <summary>
-        /// Counts tenths of milliseconds since midnight: 00:00:01.500 is 15,000,000 ticks / 1000 =
-        /// 15,000. The same time on another day gives the same value.
+        /// Counts tenths of milliseconds since 0001-01-01, taken to the millisecond: 00:00:01.500
+        /// adds 15,000,000 ticks / 1000 = 15,000 to the day's value, so another day gives another
+        /// value. An id asked for in the same millisecond is one more than the last.
         /// </summary>
         public static long GenerateNewId()
         {
             var now = DateTime.Now;
-            DateTime origin = DateTime.MinValue;
+            DateTime origin = now.Date;
             origin = origin.AddHours(now.Hour);
             origin = origin.AddMinutes(now.Minute);
             origin = origin.AddSeconds(now.Second);
@@ -19,7 +22,8 @@ namespace BatchConverter
             
             var originTicks = origin.Ticks;
 
-            return originTicks / 1000;
+            lastId = Math.Max(lastId + 1, originTicks / 1000);
+            return lastId;
         }
     }
 }

@@ -43,7 +43,7 @@ namespace BatchConverter
 
 			if(Cmb != null)
 			{
-				Cmb.SelectedIndex = 1;
+				Cmb.SelectedIndex = 0;
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace BatchConverter
                 {
                     m_watermarkFilePath = value;
                     // Copied into the job's watermark settings before the event.
-                    m_job.Watermark.PathToFile = value;
+                    SfJob.Watermark.PathToFile = value;
                     RaisePropertyChanged("WatermarkFilePath");
                 }
             }
@@ -53,7 +53,7 @@ namespace BatchConverter
                 if (m_doWatermark != value)
                 {
                     m_doWatermark = value;
-                    m_job.Watermark.DoWatermark = value;
+                    SfJob.Watermark.DoWatermark = value;
                     RaisePropertyChanged("DoWatermark");
                 }
             }
@@ -67,7 +67,7 @@ namespace BatchConverter
             set
             {
                 m_watermarkGain = value;
-                m_job.Watermark.GainLevel = value;
+                SfJob.Watermark.GainLevel = value;
                 RaisePropertyChanged("WatermarkGain");
             }
         }
@@ -79,7 +79,7 @@ namespace BatchConverter
                 if (m_loopWatermark != value)
                 {
                     m_loopWatermark = value;
-                    m_job.Watermark.DoLoopWatermark = value;
+                    SfJob.Watermark.DoLoopWatermark = value;
                     RaisePropertyChanged("DoLoopWatermark");
                 }
             }
@@ -178,6 +178,11 @@ namespace BatchConverter
             ExportProcessing.Reset();
             Metadata.Reset();
             SfJob = null;
+            // The watermark settings go back to a new job's, so a later change reaches the job.
+            DoWatermark = false;
+            WatermarkFilePath = "";
+            WatermarkGain = 0.0;
+            DoLoopWatermark = false;
         }
 
         #region Methods

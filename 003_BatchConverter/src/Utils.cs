@@ -384,8 +384,8 @@ namespace BatchConverter
 
         public byte[] PresetData
         {
-            // Reading this with no blob set throws.
-            get { return presetBlob.Bytes; }
+            // With no blob set there is no data, and nothing is written.
+            get { return (presetBlob == null) ? null : presetBlob.Bytes; }
             
             set
             {
@@ -705,8 +705,8 @@ namespace BatchConverter
     public class Rules
     {
         private String effectsIgnore;
-        private String extInclude;
-        private String extIncludeInstruments;
+        private String extInclude = "";
+        private String extIncludeInstruments = "";
         private String extExclude;
         private String rendNoCustom;
 
@@ -723,8 +723,7 @@ namespace BatchConverter
             {
                 if (rend.IsInstrument)
                 {
-                    // The fields start as null. Concatenating with += treats null as empty, which
-                    // gives a list like "*.wav;*.mp3;".
+                    // The fields start empty, which gives a list like "*.wav;*.mp3;".
                     extIncludeInstruments += "*." + rend.Extension + ";";
                 }
                 else 
@@ -734,8 +733,8 @@ namespace BatchConverter
 
             }
 
-            // Removes the trailing separator. If no renderer of that kind exists, the field is
-            // still null, and TrimEnd then throws.
+            // Removes the trailing separator. If no renderer of that kind exists, the field stays
+            // empty.
             extInclude = extInclude.TrimEnd(';');
             extIncludeInstruments = extIncludeInstruments.TrimEnd(';');
         }
@@ -857,20 +856,19 @@ namespace BatchConverter
             bool result = false;
 
             // A read-only file is left in place and false is returned. Any other existing file is
-            // deleted first.
+            // replaced only once the job has been written in full beside it.
             if (File.Exists(destFileName))
             {
                 if ((File.GetAttributes(destFileName) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                 {
                     return result;
                 }
-
-                if (File.Exists(destFileName)) File.Delete(destFileName);
             }
 
             // The constructor throws rather than returning null. On failure it leaves no stream
             // open.
-            FileStream fs = new FileStream(destFileName, FileMode.Create);
+            string tmpFileName = destFileName + ".tmp";
+            FileStream fs = new FileStream(tmpFileName, FileMode.Create);
 
             if (fs == null)
                 return false;
@@ -878,6 +876,16 @@ namespace BatchConverter
             result = XmlSerialize(fs, job);
 
             fs.Close();
+
+            if (result)
+            {
+                if (File.Exists(destFileName)) File.Delete(destFileName);
+                File.Move(tmpFileName, destFileName);
+            }
+            else
+            {
+                File.Delete(tmpFileName);
+            }
 
             return result;
         }

@@ -23,6 +23,8 @@ namespace BatchConverter
             GainLevel = 0.0;
             DoLoopWatermark = false;
         }
+
+        public WatermarkInfo Clone() { return (WatermarkInfo)MemberwiseClone(); }
     }
 
     /// <summary>
@@ -89,5 +91,7 @@ namespace BatchConverter
             GlobalFileAppend = "";
             PreserveSubFolders = false;
         }
+
+        public ExportInfo Clone() { return (ExportInfo)MemberwiseClone(); }
     }
 }
