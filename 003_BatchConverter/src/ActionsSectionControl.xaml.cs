@@ -447,8 +447,8 @@ namespace BatchConverter
     }
 
     /// <summary>
-    /// Removes the item from the top-level list and from its parent model. Any exception is
-    /// swallowed, so a failed delete leaves the tree unchanged and reports nothing.
+    /// Removes the item from the top-level list and from its parent model. A failed delete is
+    /// reported in a message box.
     /// </summary>
     private void Delete( object item )
     {
@@ -471,8 +471,9 @@ namespace BatchConverter
           m_selectedItem = null;
         }
       }
-      catch ( Exception )
+      catch ( Exception ex )
       {
+        new MessageBoxPopup( ( Window.GetWindow( this ) as BaseWindow )?.WindowName, ex.Message ).ShowDialog();
       }
     }
 

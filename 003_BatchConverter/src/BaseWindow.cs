@@ -240,8 +240,8 @@ namespace BatchConverter
 
             try
             {
-                RegistryKey rk = Registry.CurrentUser.CreateSubKey(RecentlyUsedDataRegistryPath, true);
-                rk.SetValue("LastExportJob", job.Filename);
+                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(RecentlyUsedDataRegistryPath, true))
+                    rk.SetValue("LastExportJob", job.Filename);
             }
             catch (Exception) { }
         }
@@ -396,8 +396,8 @@ namespace BatchConverter
                 szDir = "";
             }
 
-            // A cancelled dialog stores null here.
-            m_exportPath = PromptForPath(szDir);
+            // A cancelled dialog keeps the path chosen before.
+            m_exportPath = PromptForPath(szDir) ?? m_exportPath;
 
         }
 
@@ -507,8 +507,8 @@ namespace BatchConverter
 
             try
             {
-                RegistryKey rk = Registry.CurrentUser.CreateSubKey(RecentlyUsedDataRegistryPath, true);
-                rk.SetValue(key, String.Format("{0}", value));
+                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(RecentlyUsedDataRegistryPath, true))
+                    rk.SetValue(key, String.Format("{0}", value));
             }
             catch (Exception) { }
         }
@@ -572,12 +572,13 @@ namespace BatchConverter
 
             try
             {
-                RegistryKey rk = Registry.CurrentUser.OpenSubKey(RecentlyUsedDataRegistryPath, true);
-
-                if (rk != null)
+                using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(RecentlyUsedDataRegistryPath, true))
                 {
-                    string rk_value = rk.GetValue(key) as string;
-                    value = Convert.ToDouble(rk_value);
+                    if (rk != null)
+                    {
+                        string rk_value = rk.GetValue(key) as string;
+                        value = Convert.ToDouble(rk_value);
+                    }
                 }
             }
             catch (Exception) { }

@@ -1506,9 +1506,9 @@ namespace BatchConverter
 
         public static bool KeyExists(string subKeyName)
         {
-            // The opened key is only tested for null and is never closed.
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(subKeyName);
-            return key != null;
+            // The opened key is only tested for null, then closed.
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(subKeyName))
+                return key != null;
         }
 
         public static void setAddToCM(bool check)

@@ -64,6 +64,7 @@ namespace BatchConverter
             SelectedDirectory = null;
             // The name starts empty, so the empty-name warning shows from the first display.
             WarningTextBox.Text = BatchConverter.Properties.Resources.PresetNameEmptyWarning;
+            OnPropertyChanged("IsWarningDisplayed");
         }
 
         private string m_presetNameText;

@@ -107,12 +107,14 @@ namespace BatchConverter
 
         private void btnBrowse_Click(object sender, RoutedEventArgs e)
         {
-            FolderBrowserDialog folderBrowserDialog1 = new FolderBrowserDialog();
-            if (folderBrowserDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (FolderBrowserDialog folderBrowserDialog1 = new FolderBrowserDialog())
             {
-                // Setting OutFolder refreshes the bound text box and re-runs the OK converter. Any
-                // result other than OK leaves the folder unchanged.
-                MyRenderer.Export.OutFolder = folderBrowserDialog1.SelectedPath;
+                if (folderBrowserDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    // Setting OutFolder refreshes the bound text box and re-runs the OK converter. Any
+                    // result other than OK leaves the folder unchanged.
+                    MyRenderer.Export.OutFolder = folderBrowserDialog1.SelectedPath;
+                }
             }
         }
     }

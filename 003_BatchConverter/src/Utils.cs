@@ -559,8 +559,12 @@ namespace BatchConverter
 
         public void Insert(int index, Preset value)
         {
-            // Insert does not renumber ordinals. Only Add, RemoveAt and the moves do.
+            // Items from the new one on have shifted up by one, so their ordinals are renumbered.
             List.Insert(index, value);
+            for (int i = index; i < List.Count; i++)
+            {
+                this[i].Ordinal = i;
+            }
             this.hasChanged = true;
         }
 
@@ -760,11 +764,10 @@ namespace BatchConverter
         public Boolean IsValidFileExtension(String filename)
         {
             filename = filename.ToLower();
-            // This is a substring match, so ".mp" matches "*.mp3". A name with no extension gives
-            // "", and IndexOf("") is 0, so that name counts as valid.
-            int isValidIdx = extInclude.IndexOf(Path.GetExtension(filename));
+            // The whole "*.ext" entry must match, so ".mp" or a name with no extension is not valid.
+            int isValidIdx = Array.IndexOf(extInclude.Split(';'), "*" + Path.GetExtension(filename));
             if (isValidIdx < 0)
-                isValidIdx = extIncludeInstruments.IndexOf(Path.GetExtension(filename));
+                isValidIdx = Array.IndexOf(extIncludeInstruments.Split(';'), "*" + Path.GetExtension(filename));
 
             return (isValidIdx >= 0);
         }
@@ -772,7 +775,7 @@ namespace BatchConverter
         public Boolean IsValidInstrumentExtension(String filename)
         {
             filename = filename.ToLower();
-            int isValidIdx = extIncludeInstruments.IndexOf(Path.GetExtension(filename));
+            int isValidIdx = Array.IndexOf(extIncludeInstruments.Split(';'), "*" + Path.GetExtension(filename));
 
             return (isValidIdx >= 0);
         }

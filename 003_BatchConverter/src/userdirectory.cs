@@ -92,24 +92,25 @@ namespace BatchConverter
             JobManager.DeleteRegKeys(userFile.FilePath);
 
             // Items is a computed concat of the two lists, so the tree only re-reads it after this
-            // notification.
-            RaisePropertyChanged("Items");
+            // notification, raised by the node whose list changed.
+            userFile.Parent.RaisePropertyChanged("Items");
         }
 
         public void RemoveSubFolder(UserDirectory userDir)
         {
-            this.Subfolders.Remove(userDir);
-            // Failures during the recursive delete are swallowed, so the node leaves the tree even
-            // if files remain on disk.
+            // A failure during the recursive delete leaves the node in the tree, as its files stay
+            // on disk, and is passed on to the caller.
             try
             {
                 if (userDir.Exists)
                 {
                     Directory.Delete(userDir.DirectoryPath, recursive: true);
                 }
+                this.Subfolders.Remove(userDir);
             }
             catch (Exception )
             {
+                throw;
             }
 
             RaisePropertyChanged("Items");
