@@ -13,7 +13,7 @@ namespace GraceNote
 	InterfaceType(ComInterfaceType.InterfaceIsDual),
 	Guid("8B67BD60-1238-11D3-8F9D-00C04F4C3B9F"),
   ]
-  public  interface ICddbTracks
+  public interface ICddbTracks
   {   
     [DispId(1)]  int   Count { get; }
     

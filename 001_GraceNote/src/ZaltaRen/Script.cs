@@ -3,7 +3,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Windows.Forms;
-using Microsoft.JScript;
 
 namespace ZaltaRen
 {
@@ -489,7 +488,7 @@ namespace ZaltaRen
 				strTitle = "Waiting for Input";
 
 			// initialize the form
-			System.Drawing.Size sizeForm = new System.Drawing.Size(520, fMultiline ? 250 : (100));
+			System.Drawing.Size sizeForm = new System.Drawing.Size(520, fMultiline ? 250 : 100);
 			Form form = new Form();
 			form.FormBorderStyle = FormBorderStyle.FixedDialog;
 			form.Text = strTitle;

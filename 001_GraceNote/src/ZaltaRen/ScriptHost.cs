@@ -192,7 +192,7 @@ namespace ZaltaRen
         }
 
         /// <summary>
-        /// Run scipt file
+        /// Run script file
         /// </summary>
         /// <param name="szFileIn">may explicitly contain arguments 
         ///  after a '?' (for adding .v.net event handlers)
@@ -802,8 +802,7 @@ namespace ZaltaRen
                 }
                 // LoadFrom loads into the process for good. The same path is not reloaded until
                 // the process restarts.
-                Assembly script = Assembly.LoadFrom(szFile);
-                return script;
+                return Assembly.LoadFrom(szFile);
             }
 
             public override void Run(Assembly assy)
