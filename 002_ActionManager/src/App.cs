@@ -1,9 +1,4 @@
-using System.CodeDom.Compiler;
 using System.Windows;
-using System.Windows.Controls;
-using BatchConverter;
-using Microsoft.Win32;
-using System.Windows.Forms;
 
 namespace ActionManager
 {

@@ -1,12 +1,10 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;
 using System.Linq;
 using System.Collections.ObjectModel;
 using BatchConverter;
-using Microsoft.Win32;
 using System.Windows.Forms;
 
 namespace ActionManager

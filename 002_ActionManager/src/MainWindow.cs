@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -8,7 +7,6 @@ using System.Threading;
 using System.Globalization;
 using System.Collections.ObjectModel;
 using BatchConverter;
-using ActionManager;
 using System.IO;
 using Microsoft.Win32;
 using System.Reflection;
@@ -131,7 +129,6 @@ namespace ActionManager
         /// collection.
         /// </summary>
         public static ObservableCollection<BatchJobFile> Files { get; set; }
-        private static List<string> m_fileFormats = new List<string>();
         public static string m_pathToActions = "";
         //Path of ActionManager
         private static string m_PathToActionManager = Assembly.GetExecutingAssembly().Location;
@@ -472,11 +469,9 @@ namespace ActionManager
         /// </summary>
         public static int CountCMJobs()
         {
-            BatchJob batchJob;
             int i = 0;
             foreach (BatchJobFile file in Files)
             {
-                batchJob = BatchJobLoader.LoadFromFile(file.FullPath);
                 if (file.IsInCM)
                 {
                     i++;
@@ -492,8 +487,7 @@ namespace ActionManager
             // includes this box.
             if (cb.IsChecked == true)
             {
-                int Count = CountCMJobs();
-                if (Count > 16)
+                if (CountCMJobs() > 16)
                 {
                     // Through the binding, this also resets IsInCM.
                     cb.IsChecked = false;
