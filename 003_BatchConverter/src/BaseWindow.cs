@@ -13,7 +13,6 @@ using Microsoft.Win32;
 using ZaltaRen;
 using System.Threading;
 using System.Globalization;
-using System.IO;
 using BatchConverter.Properties;
 
 namespace BatchConverter
@@ -252,7 +251,7 @@ namespace BatchConverter
         /// </summary>
         protected ZaltaRen.SfStatus RunJob(ObservableCollection<FileToExport> filenames, bool DoCloseFiles)
         {
-            BatchJob job = (BatchJob)JobManager.CurrentJobModel.SfJob;
+            BatchJob job = JobManager.CurrentJobModel.SfJob;
             if (job == null) return SfStatus.Fail;
 
             // run job on selected files
@@ -287,7 +286,7 @@ namespace BatchConverter
             {
                 try
                 {
-                    IntPtr forge_pWnd = (IntPtr)Process.GetCurrentProcess().MainWindowHandle;
+                    IntPtr forge_pWnd = Process.GetCurrentProcess().MainWindowHandle;
                     genPresetOut = pEffect.ChoosePreset(forge_pWnd, gPresetIn);
                 }
                 catch
@@ -299,7 +298,7 @@ namespace BatchConverter
                     {
                         try
                         {
-                            IntPtr forge_pWnd = (IntPtr)Process.GetCurrentProcess().MainWindowHandle;
+                            IntPtr forge_pWnd = Process.GetCurrentProcess().MainWindowHandle;
                             genPresetOut = pEffect.ChoosePreset(forge_pWnd, null);
                         }
                         catch
@@ -334,7 +333,7 @@ namespace BatchConverter
 
             try
             {
-                IntPtr forge_pWnd = (IntPtr)Process.GetCurrentProcess().MainWindowHandle;
+                IntPtr forge_pWnd = Process.GetCurrentProcess().MainWindowHandle;
 
                 genPresetOut = plugin.ChooseTemplate(forge_pWnd, gPresetIn);
             }
@@ -419,11 +418,11 @@ namespace BatchConverter
         {
             if (m_totalTB == null) return;
 
-            var format_sttr = BatchConverter.Properties.Resources.FileProgress;
-            format_sttr = format_sttr.Replace("{x}", String.Format("{0}", se.index));
-            format_sttr = format_sttr.Replace("{y}", String.Format("{0}", se.total));
+            var progressText = BatchConverter.Properties.Resources.FileProgress;
+            progressText = progressText.Replace("{x}", String.Format("{0}", se.index));
+            progressText = progressText.Replace("{y}", String.Format("{0}", se.total));
 
-            m_totalTB.Text = format_sttr;
+            m_totalTB.Text = progressText;
 
         }
 
@@ -521,7 +520,7 @@ namespace BatchConverter
             string keyPrefix = JobManager.IsExportMode ? "ExportDLG_" : "BatchDLG_";
             double _DoCloseDialog = ReadFromRegistry(keyPrefix + "DoCloseDialog");
             // Only an exact 1 restores true. A missing or unreadable value gives false.
-            DoCloseDialog = Equals(_DoCloseDialog, 1.0) ? true : false;
+            DoCloseDialog = Equals(_DoCloseDialog, 1.0);
         }
 
         /// <summary>

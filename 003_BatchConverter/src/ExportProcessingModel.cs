@@ -134,14 +134,14 @@ namespace BatchConverter
             foreach (ISfGenericEffect effect in JobManager.AllAvailableSfEffects)
             {
                 if (effect.Name == Resources.Normalize)
-                    normEffect = (effect as ISfGenericEffect);
+                    normEffect = effect;
             }
             if (normEffect != null)
             {                 
                 // The previous model is replaced only when the effect is found; otherwise
                 // NormalizeEffect keeps whatever it held.
                 NormalizeEffect = new EffectModel(normEffect);
-                foreach (ISfGenericPreset preset in (normEffect as ISfGenericEffect).Presets)
+                foreach (ISfGenericPreset preset in normEffect.Presets)
                 {
                     PresetModel presetModel = new PresetModel(preset);
                     NormalizeEffect.Presets.Add(presetModel);
@@ -172,12 +172,12 @@ namespace BatchConverter
             foreach (ISfGenericEffect effect in JobManager.AllAvailableSfEffects)
             {
                 if (effect.Name == Resources.Resample)
-                    resampleEffect = (effect as ISfGenericEffect);
+                    resampleEffect = effect;
             }
             if (resampleEffect != null)
             {
                 ResampleEffect = new EffectModel(resampleEffect);
-                foreach (ISfGenericPreset preset in (resampleEffect as ISfGenericEffect).Presets)
+                foreach (ISfGenericPreset preset in resampleEffect.Presets)
                 {
                     PresetModel presetModel = new PresetModel(preset);
                     ResampleEffect.Presets.Add(presetModel);
@@ -192,12 +192,12 @@ namespace BatchConverter
             foreach (ISfGenericEffect effect in JobManager.AllAvailableSfEffects)
             {
                 if (effect.Name == Resources.BitDepthConverter)
-                    ditherEffect = (effect as ISfGenericEffect);
+                    ditherEffect = effect;
             }
             if (ditherEffect != null)
             {
                 DitherEffect = new EffectModel(ditherEffect);
-                foreach (ISfGenericPreset preset in (ditherEffect as ISfGenericEffect).Presets)
+                foreach (ISfGenericPreset preset in ditherEffect.Presets)
                 {
                     PresetModel presetModel = new PresetModel(preset);
                     DitherEffect.Presets.Add(presetModel);

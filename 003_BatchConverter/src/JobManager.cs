@@ -368,9 +368,7 @@ namespace BatchConverter
 
         public static bool SaveBatchJob(string pathToFile)
         {
-            bool savedOK = false;
-
-            savedOK = BatchJobLoader.SaveToFile(CurrentJobModel.SfJob, pathToFile);
+            bool savedOK = BatchJobLoader.SaveToFile(CurrentJobModel.SfJob, pathToFile);
 
             // The job is added to the context menu only when setAddToCM was requested and the save
             // succeeded. The flag is reset either way so the next save does not register again.
@@ -670,7 +668,7 @@ namespace BatchConverter
         {
             foreach (EffectModel effect in CurrentJobModel.Effects)
             {
-                // Name == "" => Empty seperator between part 4 and 3
+                // Name == "" => Empty separator between part 4 and 3
                 // effect.SfEffect == null => empty row in treeview.
                 if (effect.Name == "" || effect.SfEffect == null) return;
             }
@@ -1039,7 +1037,7 @@ namespace BatchConverter
 
         public static void AddEmptyRenderer()
         {
-            // Last item isn't an emtpy item, add one new at the end.
+            // Last item isn't an empty item, add one new at the end.
             foreach (RendererModel renderer in CurrentJobModel.Renderers)
             {
                 // At most one blank renderer row may exist; it is the place for entering a new
@@ -1372,12 +1370,12 @@ namespace BatchConverter
                 IA += " -NOPLUGINMAN";
 
             // Add the command, and write to registry
-            RegistryKey commandKeya = Registry.CurrentUser.CreateSubKey(keyPath + "\\shell\\" + jobName + "\\command");
+            RegistryKey commandKey = Registry.CurrentUser.CreateSubKey(keyPath + "\\shell\\" + jobName + "\\command");
             // The command line starts ZaltaRen with the run script, passing the clicked file or
             // folder (%1%) and the job path as script arguments. " -NOPLUGINMAN" is appended only
             // when the job has no VST entries.
-            commandKeya.SetValue("", BaseWindow.m_pathToForgeExe + " -SCRIPTARGS:\"fileordir=%1% & bj_file=" + pathToJob + "\" -SCRIPT:" + pathToScript + IA);
-            commandKeya.Close();
+            commandKey.SetValue("", BaseWindow.m_pathToForgeExe + " -SCRIPTARGS:\"fileordir=%1% & bj_file=" + pathToJob + "\" -SCRIPT:" + pathToScript + IA);
+            commandKey.Close();
 
         }
 

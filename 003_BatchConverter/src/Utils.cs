@@ -145,19 +145,19 @@ namespace BatchConverter
             set { if(value == null) { list.Remove(fcc); } else { list[fcc] = value; } }
         }
 
-        public static UInt32 fccArtist { get { return 1414676809u; } }
-        public static UInt32 fccAlbum { get { return 1129468745u; } }
-        public static UInt32 fccTrackNo { get { return 1262703188u; } }
-        public static UInt32 fccTitle { get { return 1296125513u; } }
-        public static UInt32 fccGenre { get { return 1380861769u; } }
-        public static UInt32 fccSubject { get { return 1245860681u; } }
-        public static UInt32 fccEngineer { get { return 1196311881u; } }
-        public static UInt32 fccCopyright { get { return 1347371849u; } }
-        public static UInt32 fccCreationDate { get { return 1146241865u; } }
-        public static UInt32 fccComments { get { return 1414349641u; } }
-        public static UInt32 fccLocation { get { return 1094930252u; } }
-        public static UInt32 fccWebPage { get { return 1280464212u; } }
-        public static UInt32 fccKeywords { get { return 1497713481u; } }
+        public static UInt32 fccArtist { get { return SfSummaryInfo.fccArtist; } }
+        public static UInt32 fccAlbum { get { return SfSummaryInfo.fccAlbum; } }
+        public static UInt32 fccTrackNo { get { return SfSummaryInfo.fccTrackNo; } }
+        public static UInt32 fccTitle { get { return SfSummaryInfo.fccTitle; } }
+        public static UInt32 fccGenre { get { return SfSummaryInfo.fccGenre; } }
+        public static UInt32 fccSubject { get { return SfSummaryInfo.fccSubject; } }
+        public static UInt32 fccEngineer { get { return SfSummaryInfo.fccEngineer; } }
+        public static UInt32 fccCopyright { get { return SfSummaryInfo.fccCopyright; } }
+        public static UInt32 fccCreationDate { get { return SfSummaryInfo.fccCreationDate; } }
+        public static UInt32 fccComments { get { return SfSummaryInfo.fccComments; } }
+        public static UInt32 fccLocation { get { return SfSummaryInfo.fccLocation; } }
+        public static UInt32 fccWebPage { get { return SfSummaryInfo.fccWebPage; } }
+        public static UInt32 fccKeywords { get { return SfSummaryInfo.fccKeywords; } }
         
         
         public MetaItem Artist { get { return this[fccArtist]; } set { this[fccArtist] = value; } }
@@ -250,14 +250,14 @@ namespace BatchConverter
         }
 
         /// <summary>
-        /// Returns a copy of summyIn with this set's values applied. changeCount counts how many
+        /// Returns a copy of summaryIn with this set's values applied. changeCount counts how many
         /// keys were written.
         /// </summary>
-        public SfSummaryInfo GetSummaryInfo(ISfFileSummaryInfo summyIn)
+        public SfSummaryInfo GetSummaryInfo(ISfFileSummaryInfo summaryIn)
         {
             changeCount = 0;
-            SfSummaryInfo summyInfo = new SfSummaryInfo();
-            summyInfo.SetFrom(summyIn);
+            SfSummaryInfo summaryInfo = new SfSummaryInfo();
+            summaryInfo.SetFrom(summaryIn);
             foreach (UInt32 k in list.Keys)
             {
                 MetaItem entry = (MetaItem)list[k];
@@ -267,20 +267,20 @@ namespace BatchConverter
                 {
                     // Keywords that are not forced are merged with the existing ones rather than
                     // replacing them.
-                    if (k == (UInt32)Metadata.fccKeywords && !entry.Force)
+                    if (k == Metadata.fccKeywords && !entry.Force)
                     {
                         changeCount++;
-                        summyInfo[k] = MergeKeywords(summyInfo[k], entry.Text);
+                        summaryInfo[k] = MergeKeywords(summaryInfo[k], entry.Text);
                     }
-                    else if (entry.Force || summyInfo[k] == null)
+                    else if (entry.Force || summaryInfo[k] == null)
                     {
                         changeCount++;
                         // A forced empty item clears the field by storing null.
-                        summyInfo[k] = ((entry.Text != "") ? entry.Text : null);
+                        summaryInfo[k] = ((entry.Text != "") ? entry.Text : null);
                     }
                 }
             }
-            return summyInfo;
+            return summaryInfo;
         }
 
         /// <summary>
@@ -621,7 +621,7 @@ namespace BatchConverter
                 if (sameas[0] != this[this.Count - 1])
                 {
                     this.hasChanged = true;
-                    Preset p = new Preset();
+                    Preset p;
                     // move all of them to the end
                     for (int i = 0; i < sameas.Count; i++)
                     {
